@@ -1,0 +1,9 @@
+namespace ROGDialogResource
+{
+    /// <summary>
+    /// Declares no members, so it holds no state or behaviour.
+    /// </summary>
+    public class DialogResourceMarker
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace TelvoTro
+{
+    public class BackgroundResult
+    {
+        public bool bIsSupport;
+        public string strType = "";
+    }
+}

@@ -1,0 +1,9 @@
+namespace TorvoTix
+{
+    internal class TorvoTix
+    {
+        public TorvoTix()
+        {
+        }
+    }
+}
