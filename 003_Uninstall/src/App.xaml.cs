@@ -117,7 +117,7 @@ namespace Uninstall
             
             System.Threading.Thread.Sleep(2000);
             Environment.Exit(26505);
-            BriveriaWin32API.Logger.Logger.log_info("End -  ", "App", System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            BriveriaWin32API.Logger.log_info("End -  ", "App", System.Reflection.MethodInfo.GetCurrentMethod().Name);
         }
     }
 }

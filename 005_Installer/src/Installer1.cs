@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using Microsoft.Win32.SafeHandles;
 using System.Threading;
 using System.ServiceProcess;
+using BriveriaWin32API.MSIControlLibrary;
 namespace Installer
 {
 	[RunInstaller(true)]
@@ -49,31 +50,9 @@ namespace Installer
         }
         public static bool MSIIsExist(string ProcudeCode)
         {
-            bool ret = false;
-
             // The 64-bit view finds uninstall entries written by 64-bit setups, whatever the
             // bitness of this process.
-            RegistryKey parent = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-            if (parent != null)
-            {
-                RegistryKey key = null;
-                // The key is opened writable, so this needs administrative rights even though it
-                // only reads.
-                key = parent.OpenSubKey(string.Format(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{0}", ProcudeCode), true);
-                if (key != null)
-                {
-                    object value = key.GetValue("Publisher", string.Empty);
-                    if (value != null)
-                    {
-                        // This is a case-sensitive substring match on Publisher. A missing
-                        // Publisher reads as an empty string, which gives false.
-                        ret = value.ToString().Contains("BRIVERIA");
-                    }
-                    key.Close();
-                }
-                parent.Close();
-            }
-            return ret;
+            return MSIControlHelper.MSIIsExist(ProcudeCode, RegistryView.Registry64);
         }
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand)]
         public override void Install(IDictionary stateSaver)
@@ -94,31 +73,7 @@ namespace Installer
 
         public static bool StopXTUService()
         {
-            bool ret = false;
-
-            try
-            {
-                using (ServiceController xtu = new ServiceController("XTU3SERVICE"))
-                {
-                    // Stop is only requested while the service runs. If the service is not
-                    // installed, reading Status throws, and the catch below takes it.
-                    if (xtu.Status == ServiceControllerStatus.Running)
-                    {
-                        xtu.Stop();
-                    }
-
-                    // This waits at most 10 seconds. A timeout throws and is swallowed by the
-                    // catch below.
-                    xtu.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 10));
-
-                    xtu.Close();
-                }
-            }
-            catch (Exception ex)
-            {
-                ret = false;
-            }
-            return ret;
+            return MSIControlHelper.StopWindowsService("XTU3SERVICE");
         }
 
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand)]

@@ -9,8 +9,8 @@ using System.Security.Principal;
 using System.Reflection;
 using System.ComponentModel;
 using System.IO;
-using AsusWin32API;
-using AsusWin32API.ASUSAPI;
+using BriveriaWin32API;
+using BriveriaWin32API.ASUSAPI;
 using PriveTo;
 using PriveTo.MonitorInformation;
 using TelvoTro;
@@ -162,16 +162,16 @@ namespace ROGGCAndroidService
 
                 // These ids are registered only after a socket connects. Until then they stay 0,
                 // and WndProc matches none of them.
-                MSG_COLOR_PROFILE_CHANGE_FROM_ACMON = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Color profile changed from ACMON");
-                MSG_ATK_HOTKEY_NOTIFICATION_FROM_BIOS = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ACPI Notification through ATKHotkey from BIOS");
+                MSG_COLOR_PROFILE_CHANGE_FROM_ACMON = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Color profile changed from ACMON");
+                MSG_ATK_HOTKEY_NOTIFICATION_FROM_BIOS = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ACPI Notification through ATKHotkey from BIOS");
 
-                MSG_AURA_CORE_PROFILE_CHANGE_EVENT = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Aura Core Profile Modify Message");
-                MSG_MARCOKEY_PROFILE_CHANGE_EVENT = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Macro Key Profile Modify Message");
-                MSG_AURA_PROFILE_CHANGE_EVENT = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Aura Profile Modify Message");
+                MSG_AURA_CORE_PROFILE_CHANGE_EVENT = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Aura Core Profile Modify Message");
+                MSG_MARCOKEY_PROFILE_CHANGE_EVENT = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Macro Key Profile Modify Message");
+                MSG_AURA_PROFILE_CHANGE_EVENT = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Aura Profile Modify Message");
 
-                MSG_ASUS_ROG_WINDOW_CONTROL = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Gaming Center Window Control MESSAGE");
-                MSG_ASUS_ROG_WINDOW_TOAST = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Gaming Center Window Toast MESSAGE");
-                TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Touchpad status reported from ATKHotkey");
+                MSG_ASUS_ROG_WINDOW_CONTROL = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Gaming Center Window Control MESSAGE");
+                MSG_ASUS_ROG_WINDOW_TOAST = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "ASUS ROG Gaming Center Window Toast MESSAGE");
+                TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Touchpad status reported from ATKHotkey");
 
                 // The control message id is copied into the helper classes so they post to the
                 // same registered message.
@@ -188,7 +188,7 @@ namespace ROGGCAndroidService
 
                 // The initial touchpad state is requested, and the reply arrives as the touchpad
                 // message handled in WndProc.
-                AsusAPIClass.RequestTouchpadStatusSync(TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK, g_windowHandle);
+                BriveriaAPIClass.RequestTouchpadStatusSync(TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK, g_windowHandle);
 
                 Logger.log_info("End - ", this.GetType().Name, MethodBase.GetCurrentMethod().Name);
             }
@@ -544,7 +544,7 @@ namespace ROGGCAndroidService
                 g_windowHandle = new WindowInteropHelper(this).EnsureHandle();
 
                 //register sync function event
-                MSG_SYNC_FUNC_MESSAGE = AsusAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Sync ROG Gaming Center Message With Other Application");
+                MSG_SYNC_FUNC_MESSAGE = BriveriaAPIClass.RegistrySpecialWindowMessage(g_windowHandle, "Sync ROG Gaming Center Message With Other Application");
                 // This message id must be shared before any sync message is posted, because
                 // handlers compare against it.
                 ValraRenNetworkHelper.MSG_SYNC_FUNC_MESSAGE = MSG_SYNC_FUNC_MESSAGE;

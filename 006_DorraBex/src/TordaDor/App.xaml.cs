@@ -1,8 +1,6 @@
-using BriveriaUXServices;
 using BriveriaWin32API;
 using BriveriaWin32API.ASUSAPI;
 using BriveriaWin32API.Service;
-using ELVAVEL;
 using DorraBex.Pipe.MonitorInformation;
 using System;
 using System.Diagnostics;
