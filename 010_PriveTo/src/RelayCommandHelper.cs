@@ -68,11 +68,11 @@ namespace PriveTo
             ProfileName = new byte[520]
         };
 
-        //The following line declares the AsusWin32API.CopyDataStruct structure, then initializes
+        //The following line declares the BriveriaWin32API.CopyDataStruct structure, then initializes
         //the structure with some default values:
-        private static AsusWin32API.CopyDataStruct copyDataStruct = new AsusWin32API.CopyDataStruct()
+        private static BriveriaWin32API.CopyDataStruct copyDataStruct = new BriveriaWin32API.CopyDataStruct()
         {
-            dwData = 0,
+            dwData = IntPtr.Zero,
             cbData = 528,
             lpData = IntPtr.Zero
         };
@@ -174,7 +174,7 @@ namespace PriveTo
             // when the helper window is not found.
             if (0 != ControlMessage)
             {
-                IntPtr hWndTarget = AsusWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
+                IntPtr hWndTarget = BriveriaWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
                 if (IntPtr.Zero == hWndTarget)
                 {
                     return false;
@@ -203,7 +203,7 @@ namespace PriveTo
                     // fDeleteOld is false because the block holds only blittable fields and a
                     // by-value array, so there is nothing to free.
                     Marshal.StructureToPtr(setProfile, copyDataStruct.lpData, false);
-                    AsusWin32API.User32.SendMessage(hWndTarget, 0x4A, IntPtr.Zero, ref copyDataStruct);
+                    BriveriaWin32API.User32.SendMessage(hWndTarget, 0x4A, IntPtr.Zero, ref copyDataStruct);
                 }
             }
             return true;
@@ -223,13 +223,13 @@ namespace PriveTo
             {
                 return false;
             }
-            IntPtr hWndTarget = AsusWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
+            IntPtr hWndTarget = BriveriaWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
             if (IntPtr.Zero == hWndTarget)
             {
                 return false;
             }
             // wParam carries the message id and lParam the profile type.
-            AsusWin32API.User32.SendMessage(hWndTarget, ControlMessage, Message, (int)ProfileType);
+            BriveriaWin32API.User32.SendMessage(hWndTarget, ControlMessage, Message, (int)ProfileType);
             return true;
         }
 
@@ -455,7 +455,7 @@ namespace PriveTo
             // so dwData may be 0.
             bool bRet = false;
             
-            IntPtr hWndTarget = AsusWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
+            IntPtr hWndTarget = BriveriaWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
 
             if (IntPtr.Zero == hWndTarget)
             {
@@ -500,7 +500,7 @@ namespace PriveTo
             if (copyDataStruct.lpData != IntPtr.Zero)
             {
                 Marshal.StructureToPtr(setProfile, copyDataStruct.lpData, false);
-                AsusWin32API.User32.SendMessage(hWndTarget, 0x4A, IntPtr.Zero, ref copyDataStruct);
+                BriveriaWin32API.User32.SendMessage(hWndTarget, 0x4A, IntPtr.Zero, ref copyDataStruct);
                 // True only once the message has been sent. The receiver's reply is not inspected.
                 bRet = true;
             }

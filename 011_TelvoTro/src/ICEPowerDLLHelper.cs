@@ -39,7 +39,7 @@ namespace TelvoTro
 
         public bool SetOutputMode( ICEsoundOutputROGMode SetROGMode)
         {
-            return RelayCommandHelper.SetApplyProfile(ProfileTypeEnum.RequestAudioWizard, ((int)SetROGMode).ToString());
+            return RelayCommandHelper.SetApplyProfile(ProfileTypeEnum.AudioWizard, ((int)SetROGMode).ToString());
         }
 
         public static bool IsInstalled()

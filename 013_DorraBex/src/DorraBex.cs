@@ -307,7 +307,7 @@ namespace DorraBex
             // Authorize ROGGCAndroidService.exe to connect the internet
             else if (Command == (int)CharmRequiredInformation.CharmAuthorizeAndroidServiceToFirewall)
             {
-                string ServicePackageName = RelayCommandHelper.ROGAndroidServiceFirewallPath;
+                string ServicePackageName = RelayCommandHelper.ELVAVELAndroidServiceFirewallPath;
                 Logger.log_info(" GCPackagePath - " + ServicePackageName, this.GetType().Name, MethodBase.GetCurrentMethod().Name);
                 if (!string.IsNullOrEmpty(ServicePackageName))
                 {
@@ -316,12 +316,12 @@ namespace DorraBex
                     FirewallLibrary.RemoveAuthorizeApplicationForAllUser("ROGGCAndroidService");
                     if (FirewallLibrary.AddAuthorizeApplicationForAllUser("ROGGCAndroidService", ServicePackageName))
                     {
-                        RelayCommandHelper.ROGAndroidServiceFirewallPath = ServicePackageName;
+                        RelayCommandHelper.ELVAVELAndroidServiceFirewallPath = ServicePackageName;
                     }
 
                     else
                     {
-                        RelayCommandHelper.ROGAndroidServiceFirewallPath = string.Empty;
+                        RelayCommandHelper.ELVAVELAndroidServiceFirewallPath = string.Empty;
                     }
                 }
             }

@@ -20,7 +20,7 @@ namespace PriraVan.FentaLio
             g_CPUVendorID = CPU_VENDOR_ID.INTEL;
             // The restart state at construction comes from the registry reboot flag. Any value
             // other than NO_REBOOT means a restart is pending.
-            g_RestartRequired = (ROGRegSetting.HaveRebootFlag() != (uint)CPU_OVERCLOCK_REBOOT_TYPE.NO_REBOOT) ? true : false;
+            g_RestartRequired = (ROGRegSetting.HaveRebootFlag() != (uint)RebootFlag.NO_REBOOT) ? true : false;
         }
 
         /// <summary>

@@ -371,7 +371,7 @@ namespace TelvoTro.ELVAVELFreeUpMemory
 
         #region 执行档程序
 
-        public static void TermialProcesses(ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess[] releaseFileInfo)
+        public static void TermialProcesses(TorvoTix.ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess[] releaseFileInfo)
         {
             if (releaseFileInfo != null && releaseFileInfo.Length > 0)
             {

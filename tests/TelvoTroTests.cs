@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Threading;
+using Microsoft.Win32;
+using PriveTo;
+using TelvoTro;
+using TelvoTro.ROGRegistry;
+using Xunit;
+
+public class TelvoTroTests
+{
+    [Fact]
+    public void RebootFlagSetByServiceIsTheOneReadBackAndNoneAfterRestart()
+    {
+        ROGRegSetting.SetRebootFlag((int)RebootFlag.OverclockConfigureFile);
+        Assert.Equal((int)RebootFlag.OverclockConfigureFile, ROGRegSetting.HaveRebootFlag());
+
+        // A restart drops the volatile key: then no restart is pending.
+        Registry.LocalMachine.DeleteSubKeyTree(ROGRegSetting.DEFAULT_VOLATILE_REGISTRY_INFORMATION, false);
+        Assert.Equal((int)RebootFlag.NO_REBOOT, ROGRegSetting.HaveRebootFlag());
+    }
+
+    [Fact]
+    public void InstallIsRunningWhileTheInstallerKeyStandsAndTuningFinishedLetsItGoOn()
+    {
+        string key = ROGRegSetting.DEFAULT_INSTALLER_REGISTRY_INFORMATION;
+        Registry.LocalMachine.DeleteSubKeyTree(key, false);
+        bool running = true;
+        Assert.True(ROGRegSetting.IsInstallRuning(ref running));
+        Assert.False(running);
+
+        Registry.LocalMachine.CreateSubKey(key, RegistryKeyPermissionCheck.Default, RegistryOptions.Volatile).Close();
+        ROGRegSetting.IsInstallRuning(ref running);
+        Assert.True(running);
+
+        ROGRegSetting.SetTuningFinished();
+        using (RegistryKey sub = Registry.LocalMachine.OpenSubKey(key))
+        {
+            Assert.Equal(1, (int)sub.GetValue("Status", 0));
+        }
+        Registry.LocalMachine.DeleteSubKeyTree(key, false);
+    }
+
+    [Fact]
+    public void ServiceSettingsReadBackAsWritten()
+    {
+        RelayCommandHelper.StartUsed = true;
+        Assert.True(ROGRegSetting.HasBeenUsed);
+        RelayCommandHelper.StartUsed = false;
+        Assert.False(ROGRegSetting.HasBeenUsed);
+
+        ROGRegSetting.EnableGPUOC = true;
+        Assert.True(ROGRegSetting.EnableGPUOC);
+        ROGRegSetting.EnableGPUOC = false;
+        Assert.False(ROGRegSetting.EnableGPUOC);
+
+        ROGRegSetting.SetSupportOverClockType(3);
+        Assert.Equal(3, ROGRegSetting.GetSupportOverClockType());
+    }
+
+    [Fact]
+    public void XMPFrequencyIsKeptUntilTheXMPProfileRegistryIsRemoved()
+    {
+        ROGRegSetting.XMPFrequencyFromRegsitry = "3200";
+        ROGRegSetting.SetSupportXMPProfile(true);
+        Assert.Equal("3200", ROGRegSetting.XMPFrequencyFromRegsitry);
+
+        ROGRegSetting.RemoveXMPProfileRegistry();
+        Assert.Equal(string.Empty, ROGRegSetting.XMPFrequencyFromRegsitry);
+    }
+
+    [Fact]
+    public void GPUTweakOCStatusIsKeptOnTheVolatileKey()
+    {
+        ROGRegSetting.KeepOCStatusOnVolatile(1);
+        Assert.True(ROGRegSetting.GPUTweakIsOCStatusOnVolatile());
+        ROGRegSetting.KeepOCStatusOnVolatile(0);
+        Assert.False(ROGRegSetting.GPUTweakIsOCStatusOnVolatile());
+    }
+
+    [Fact]
+    public void MointorManualModeReportsAChangedManualFile()
+    {
+        string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BRIVERIA", "ValraRen", "Data");
+        string file = Path.Combine(dir, "ROGTurboGearManual.xml");
+        Directory.CreateDirectory(dir);
+        if (!File.Exists(file))
+        {
+            File.WriteAllText(file, "<BRIVERIA_ROG_GAMING_CENTER />");
+        }
+
+        MointorManualMode monitor = new MointorManualMode(string.Empty);
+        Assert.False(monitor.IsChangeModify);
+        File.WriteAllBytes(file, File.ReadAllBytes(file));
+        for (int i = 0; i < 50 && !monitor.IsChangeModify; i++)
+        {
+            Thread.Sleep(100);
+        }
+        monitor.UnRegisterFileSystemWatcher();
+        Assert.True(monitor.IsChangeModify);
+    }
+}
