@@ -9,15 +9,15 @@ public class PriveToTests
     public void NotifyChangePicksUpAChangedValueAndTellsTheListener()
     {
         int calls = 0;
-        RelayCommandHelper.RealTurboGearMode = 2;
+        RelayCommandHelper.GPUPerLimiter = "Power";
         RelayCommandNotifyHelper.NotifyChange();
         RelayCommandNotifyHelper.RegistryChangeAction = () => calls++;
 
-        RelayCommandHelper.RealTurboGearMode = 3;
+        RelayCommandHelper.GPUPerLimiter = "Thermal";
         RelayCommandNotifyHelper.NotifyChange();
         RelayCommandNotifyHelper.RegistryChangeAction = null;
 
-        Assert.Equal(3, RelayCommandNotifyHelper.RealTurboGearMode);
+        Assert.Equal("Thermal", RelayCommandNotifyHelper.GPUPerLimiter);
         Assert.Equal(1, calls);
     }
 

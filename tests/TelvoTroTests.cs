@@ -89,12 +89,16 @@ public class TelvoTroTests
             File.WriteAllText(file, "<BRIVERIA_ROG_GAMING_CENTER />");
         }
 
+        // Mono's inotify watcher doesn't map the backslash path; its managed watcher does.
+        string watcherKind = Environment.GetEnvironmentVariable("MONO_MANAGED_WATCHER");
+        Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "1");
         MointorManualMode monitor = new MointorManualMode(string.Empty);
+        Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", watcherKind);
         Assert.False(monitor.IsChangeModify);
-        File.WriteAllBytes(file, File.ReadAllBytes(file));
-        for (int i = 0; i < 50 && !monitor.IsChangeModify; i++)
+        for (int i = 0; i < 25 && !monitor.IsChangeModify; i++)
         {
-            Thread.Sleep(100);
+            File.WriteAllBytes(file, File.ReadAllBytes(file));
+            Thread.Sleep(200);
         }
         monitor.UnRegisterFileSystemWatcher();
         Assert.True(monitor.IsChangeModify);
