@@ -1,4 +1,4 @@
-using ROG;
+using ROGDialogResource.Common;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -84,7 +84,7 @@ namespace WelnoDex
             {
                 ContentWidth = content.getContentWidth();
                 ContentHeight = content.getContentHeight();
-                if (ROGWindowStatusButton.IsWindowModel)
+                if (ELVAVELWindowStatusButton.IsWindowModel)
                 {
                     this.WindowBorder.Visibility = Visibility.Visible;
                 }
@@ -121,12 +121,12 @@ namespace WelnoDex
                 Level5.Width = ContentWidth;
                 Level5.Height = ContentHeight;
                 Level3.Width = Level5.Width;
-                Level3.Height = Level5.Height + global::ROG.ROGBase.HeightScale * 25;
+                Level3.Height = Level5.Height + global::ROGDialogResource.Common.ROGBase.HeightScale * 25;
                 mytick.Bottom = 0;
                 mytick.Right = 0;
-                mytick.Top = global::ROG.ROGBase.HeightScale * 15;
+                mytick.Top = global::ROGDialogResource.Common.ROGBase.HeightScale * 15;
                 Level3.Margin = mytick;
-                this.BottonRect.Height = global::ROG.ROGBase.HeightScale * 25;
+                this.BottonRect.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 25;
                 DecoratorLine.X2 = Level2.Width = Level3.Width;
                 Level2.Height = Level3.Height + 15 * ROGBase.WidthScale;
             }
@@ -222,7 +222,7 @@ namespace WelnoDex
                 {
                     ContentHeight = content.getContentHeight();
                 }
-                if (ROGWindowStatusButton.IsWindowModel)
+                if (ELVAVELWindowStatusButton.IsWindowModel)
                 {
                     this.WindowBorder.Visibility = Visibility.Visible;
                 }
@@ -251,22 +251,22 @@ namespace WelnoDex
                 // Point1.
                 Thickness mytick = new Thickness();
 
-                this.RightBottomDecorator.Width = this.LeftTopDecorator.Width = (global::ROG.ROGBase.WidthScale * 6);
-                this.LeftTopDecorator.Height = global::ROG.ROGBase.HeightScale * 150;
-                this.RightBottomDecorator.Height = global::ROG.ROGBase.HeightScale * 150;
-                this.PopupWindowTitleName.Height = global::ROG.ROGBase.HeightScale * 150;
-                PopupWindowTitleName.LetterSpacing = global::ROG.ROGBase.WidthScale * 5;
+                this.RightBottomDecorator.Width = this.LeftTopDecorator.Width = (global::ROGDialogResource.Common.ROGBase.WidthScale * 6);
+                this.LeftTopDecorator.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 150;
+                this.RightBottomDecorator.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 150;
+                this.PopupWindowTitleName.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 150;
+                PopupWindowTitleName.LetterSpacing = global::ROGDialogResource.Common.ROGBase.WidthScale * 5;
                 Level5.Width = ContentWidth;
                 Level5.Height = ContentHeight;
-                mytick.Left = global::ROG.ROGBase.WidthScale * 25;
-                mytick.Top = global::ROG.ROGBase.HeightScale * 75;
+                mytick.Left = global::ROGDialogResource.Common.ROGBase.WidthScale * 25;
+                mytick.Top = global::ROGDialogResource.Common.ROGBase.HeightScale * 75;
                 Level5.Margin = mytick;
-                Level3.Width = Level5.Width + global::ROG.ROGBase.WidthScale * 75;
-                Level3.Height = Level5.Height + global::ROG.ROGBase.HeightScale * 125;
+                Level3.Width = Level5.Width + global::ROGDialogResource.Common.ROGBase.WidthScale * 75;
+                Level3.Height = Level5.Height + global::ROGDialogResource.Common.ROGBase.HeightScale * 125;
                 mytick.Bottom = 0;
                 mytick.Right = 0;
                 mytick.Left = this.LeftTopDecorator.Width;
-                mytick.Top = global::ROG.ROGBase.HeightScale * 15;
+                mytick.Top = global::ROGDialogResource.Common.ROGBase.HeightScale * 15;
                 Level3.Margin = mytick;
 
                 // The guide lines frame Level3 centred in the window. With a window 1000 wide and
@@ -279,12 +279,12 @@ namespace WelnoDex
                 HorizontalLine2.Y1 = HorizontalLine2.Y2 = (this.Height + Level3.Height + mytick.Top) * 0.5d;
                 Point1.Content = string.Format("({0:N1},{1:N1})", VerticalLine1.X1, HorizontalLine1.Y1);
                 Point2.Content = string.Format("({0:N1},{1:N1})", VerticalLine2.X1, HorizontalLine2.Y1);
-                mytick.Right = VerticalLine2.X2 + 10 * global::ROG.ROGBase.WidthScale;
-                mytick.Bottom = HorizontalLine2.Y2 - 10 * global::ROG.ROGBase.HeightScale;
+                mytick.Right = VerticalLine2.X2 + 10 * global::ROGDialogResource.Common.ROGBase.WidthScale;
+                mytick.Bottom = HorizontalLine2.Y2 - 10 * global::ROGDialogResource.Common.ROGBase.HeightScale;
                 Point1.Margin = mytick;
                 mytick.Right = mytick.Bottom = 0;
-                mytick.Left = VerticalLine2.X1 + 10 * global::ROG.ROGBase.WidthScale;
-                mytick.Top = HorizontalLine2.Y2 + 10 * global::ROG.ROGBase.HeightScale;
+                mytick.Left = VerticalLine2.X1 + 10 * global::ROGDialogResource.Common.ROGBase.WidthScale;
+                mytick.Top = HorizontalLine2.Y2 + 10 * global::ROGDialogResource.Common.ROGBase.HeightScale;
                 Point2.Margin = mytick;
 
                 double fontsize = 20 * ROGBase.WidthScale;
@@ -305,14 +305,14 @@ namespace WelnoDex
                 myPointCollection.Add(new System.Windows.Point(0, 75 * ROGBase.HeightScale));
                 this.PopupWindowTitle.Points = myPointCollection;
 
-                this.BottonRect.Height = global::ROG.ROGBase.HeightScale * 25;
+                this.BottonRect.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 25;
                 // This overrides the height of 150 set at the start of the method; the last
                 // assignment wins.
-                this.PopupWindowTitleName.Height = global::ROG.ROGBase.HeightScale * 50;
-                mytick.Left = global::ROG.ROGBase.WidthScale * 25;
-                mytick.Top = global::ROG.ROGBase.HeightScale * 20;
+                this.PopupWindowTitleName.Height = global::ROGDialogResource.Common.ROGBase.HeightScale * 50;
+                mytick.Left = global::ROGDialogResource.Common.ROGBase.WidthScale * 25;
+                mytick.Top = global::ROGDialogResource.Common.ROGBase.HeightScale * 20;
                 PopupWindowTitleName.Margin = mytick;
-                mytick.Top = global::ROG.ROGBase.HeightScale * 15;
+                mytick.Top = global::ROGDialogResource.Common.ROGBase.HeightScale * 15;
                 mytick.Left = 0;
                 LeftTopDecorator.Margin = mytick;
                 // DecoratorLine and Level2 share one width: Level3 plus both 6-wide side ornaments
@@ -484,12 +484,12 @@ namespace WelnoDex
                 // ROGBase holds a static event, so each subscription keeps this control alive
                 // until it is removed. The Unloaded handler removes it, and a new delegate with
                 // the same target and method matches the one added here.
-                ROGBase.ROGControlSizeChangeEvent += new global::ROG.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
+                ROGBase.ROGControlSizeChangeEvent += new global::ROGDialogResource.Common.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
             }
 
             private void UserControl_Unloaded(object sender, System.Windows.RoutedEventArgs e)
             {
-                ROGBase.ROGControlSizeChangeEvent -= new global::ROG.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
+                ROGBase.ROGControlSizeChangeEvent -= new global::ROGDialogResource.Common.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
             }
 
             /// <summary>
@@ -515,8 +515,8 @@ namespace WelnoDex
             {
                 // The base size is 450 by 41, multiplied by the current display scale. The fill is
                 // recomputed afterwards because it depends on this.Width.
-                this.Width = 450 * global::ROG.ROGBase.WidthScale;
-                this.Height = 41 * global::ROG.ROGBase.HeightScale;
+                this.Width = 450 * global::ROGDialogResource.Common.ROGBase.WidthScale;
+                this.Height = 41 * global::ROGDialogResource.Common.ROGBase.HeightScale;
                 ChangeDisplayValue();
             }
             #endregion
@@ -643,12 +643,12 @@ namespace WelnoDex
             {
                 ImageBackground.Source = ROGRectangleProgressBarImage.BackgroundImage2;
                 ROGComponent_ChangeSize(); //呼叫改變解析度的函式
-                ROGBase.ROGControlSizeChangeEvent += new global::ROG.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
+                ROGBase.ROGControlSizeChangeEvent += new global::ROGDialogResource.Common.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
             }
 
             private void UserControl_Unloaded(object sender, System.Windows.RoutedEventArgs e)
             {
-                ROGBase.ROGControlSizeChangeEvent -= new global::ROG.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
+                ROGBase.ROGControlSizeChangeEvent -= new global::ROGDialogResource.Common.ROGControlSizeChangeDelegate(this.ROGComponent_ChangeSize);
             }
 
             /// <summary>
@@ -673,8 +673,8 @@ namespace WelnoDex
             {
                 // The base size is 300 by 40, multiplied by the current display scale. Reload
                 // hooks this to ROGBase's scale event.
-                this.Width = 300 * global::ROG.ROGBase.WidthScale;
-                this.Height = 40 * global::ROG.ROGBase.HeightScale;
+                this.Width = 300 * global::ROGDialogResource.Common.ROGBase.WidthScale;
+                this.Height = 40 * global::ROGDialogResource.Common.ROGBase.HeightScale;
                 ChangeDisplayValue();
             }
             #endregion

@@ -174,11 +174,11 @@ namespace WelnoDex.Common
                 {
                     if (g_AppTileType == 0)
                     {
-                        this.Background = ELVAVELAppTileImage.BackgroundImage[4];
+                        this.Background = ROGAppTileImage.BackgroundImage[4];
                     }
                     else
                     {
-                        this.Background = ELVAVELHardwareTileImage.BackgroundImage[4];
+                        this.Background = ROGHardwareTileImage.BackgroundImage[4];
                     }
                 }
                 else
@@ -195,11 +195,11 @@ namespace WelnoDex.Common
 
                     if (g_AppTileType == 0)
                     {
-                        this.TileBackgroundImage = ELVAVELAppTileImage.BackgroundImage;
+                        this.TileBackgroundImage = ROGAppTileImage.BackgroundImage;
                     }
                     else
                     {
-                        this.TileBackgroundImage = ELVAVELHardwareTileImage.BackgroundImage;
+                        this.TileBackgroundImage = ROGHardwareTileImage.BackgroundImage;
                     }
 
                     //刷字

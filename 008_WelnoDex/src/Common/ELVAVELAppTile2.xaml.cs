@@ -158,11 +158,11 @@ namespace WelnoDex.Common
                 {
                     if (this.g_AppTileType == 0)
                     {
-                        this.Background = ELVAVELAppTileImage.BackgroundImage[(int)ImageStatus.ImageStatusCount];
+                        this.Background = ROGAppTileImage.BackgroundImage[(int)ImageStatus.ImageStatusCount];
                     }
                     else
                     {
-                        this.Background = ELVAVELHardwareTileImage.BackgroundImage[(int)ImageStatus.ImageStatusCount];
+                        this.Background = ROGHardwareTileImage.BackgroundImage[(int)ImageStatus.ImageStatusCount];
                     }
                 }
                 else
@@ -178,11 +178,11 @@ namespace WelnoDex.Common
                     }
                     if (this.g_AppTileType == 0)
                     {
-                        TileBackgroundImage = ELVAVELAppTileImage.BackgroundImage;
+                        TileBackgroundImage = ROGAppTileImage.BackgroundImage;
                     }
                     else
                     {
-                        TileBackgroundImage = ELVAVELHardwareTileImage.BackgroundImage;
+                        TileBackgroundImage = ROGHardwareTileImage.BackgroundImage;
                     }
 
                     // Reaching here needs AppIconListPath set and non-empty and DisplayStatusList

@@ -1,8 +1,6 @@
-using WelnoDex.Utility;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using TelvoTro.GameManager;
 using System.Windows.Interop;
 using WelnoDex.Common;
 

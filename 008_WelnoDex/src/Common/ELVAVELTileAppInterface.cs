@@ -1,8 +1,6 @@
-using WelnoDex.Utility;
 using System;
 using System.Windows;
 using System.Windows.Interop;
-using TelvoTro.GameManager;
 using WelnoDex.Module;
 using System.Windows.Controls;
 

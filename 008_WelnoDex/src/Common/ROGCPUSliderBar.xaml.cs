@@ -2,8 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ROG_Features.ROGComponent;
-using TelvoTro.ROGUtilities;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {
@@ -138,9 +137,9 @@ namespace WelnoDex.Common
             #region 定義介面顯示圖檔
             // The images must be set before sizing, because AdjustBarMaskRang does nothing while
             // the thumb has no image.
-            ROGSliderBarBackground.Source = ROGSliderBarImage.SilderBarImage[0];
-            ROGSliderBarLineImage.Source = ROGSliderBarImage.AvailableSliderBarImage[0];
-            ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[0];
+            ROGSliderBarBackground.Source = ELVAVELSliderBarImage.SilderBarImage[0];
+            ROGSliderBarLineImage.Source = ELVAVELSliderBarImage.AvailableSliderBarImage[0];
+            ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[0];
             #endregion
             #region 調整所有物件大小
             // Sizing sets the track width. Until then Width is NaN and ModifyScrollRang places
@@ -172,7 +171,7 @@ namespace WelnoDex.Common
 
         private void ROGComponent_MouseLeave(object sender, MouseEventArgs e)
         {
-            ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[0];
+            ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[0];
         }
 
         /// <summary>
@@ -215,12 +214,12 @@ namespace WelnoDex.Common
                 parentWindow.MouseLeave -= new MouseEventHandler(ParentWindow_MouseLeave);
             }
             IsScroll = false;
-            ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[0];
+            ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[0];
         }
 
         private void ROGComponent_MouseEnter(object sender, MouseEventArgs e)
         {
-            ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[1];
+            ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[1];
         }
 
         /// <summary>
@@ -233,7 +232,7 @@ namespace WelnoDex.Common
         {
             if (e.ButtonState == MouseButtonState.Released)
             {
-                ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[0];
+                ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[0];
                 IsScroll = false;
                 Window parentWindow = System.Windows.Window.GetWindow(this);
                 parentWindow.MouseMove -= new MouseEventHandler(ROGComponent_MouseMove);
@@ -243,7 +242,7 @@ namespace WelnoDex.Common
             else
             {
                 // Thumb images: 0 normal, 1 hover, 2 pressed, 3 disabled.
-                ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[2];
+                ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[2];
                 IsScroll = true;
                 g_CurrentPosition = g_DotImageMargin.Left;
                 lastPoint = e.GetPosition(this);
@@ -296,13 +295,13 @@ namespace WelnoDex.Common
             // Index 1 of the track image and index 3 of the thumb image give the disabled look.
             if ((bool)e.NewValue)
             {
-                ROGSliderBarLineImage.Source = ROGSliderBarImage.AvailableSliderBarImage[0];
-                ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[0];
+                ROGSliderBarLineImage.Source = ELVAVELSliderBarImage.AvailableSliderBarImage[0];
+                ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[0];
             }
             else
             {
-                ROGSliderBarLineImage.Source = ROGSliderBarImage.AvailableSliderBarImage[1];
-                ROGSliderBarDot.Source = ROGSliderBarImage.ThumbImage[3];
+                ROGSliderBarLineImage.Source = ELVAVELSliderBarImage.AvailableSliderBarImage[1];
+                ROGSliderBarDot.Source = ELVAVELSliderBarImage.ThumbImage[3];
             }
         }
         //調整滑動偏移位置

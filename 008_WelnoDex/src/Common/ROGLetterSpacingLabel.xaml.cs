@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Data;
 using System.Windows;
+using ROGDialogResource.Common;
 
 
 namespace WelnoDex.Common

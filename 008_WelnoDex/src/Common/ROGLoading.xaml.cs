@@ -4,6 +4,7 @@ using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using ROGDialogResource.Common;
 
 
 namespace WelnoDex.Common

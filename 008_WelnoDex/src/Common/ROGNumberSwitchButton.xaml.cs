@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
 using System;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {

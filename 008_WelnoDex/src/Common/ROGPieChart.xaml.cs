@@ -3,6 +3,7 @@ using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
 using System;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {

@@ -3,13 +3,14 @@ using WelnoDex.Common;
 using System.Windows.Media.Imaging;
 using System;
 using System.Windows.Controls;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {
     /// <summary>
     /// A close button that reuses the base icon button and swaps in its own four-state images.
     /// </summary>
-    public class ROGPopupCloseButton : ROGIconBotton
+    public class ROGPopupCloseButton : ELVAVELIconBotton
     {
         public ROGPopupCloseButton()
         {
@@ -54,18 +55,18 @@ namespace WelnoDex.Common
 
             // This subscribes on every load, and Unloaded does not remove it, so repeated loads
             // add the handler again.
-            this.IsEnabledChanged += ROGComponent_IsEnabledChanged;
+            this.IsEnabledChanged += ELVAVELComponent_IsEnabledChanged;
             this.Source = BackgroundImage[0];
 
-            ROGComponent_ChangeSize();
+            ELVAVELComponent_ChangeSize();
 
-            ROGBase.ROGControlSizeChangeEvent += ROGComponent_ChangeSize;
+            ROGBase.ROGControlSizeChangeEvent += ELVAVELComponent_ChangeSize;
         }
 
         //If Window was closed, need to do a few steps
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            ROGBase.ROGControlSizeChangeEvent -= ROGComponent_ChangeSize;
+            ROGBase.ROGControlSizeChangeEvent -= ELVAVELComponent_ChangeSize;
 
         }
         #endregion

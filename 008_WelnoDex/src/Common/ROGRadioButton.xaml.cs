@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {

@@ -3,8 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows;
-using ROG_Features.ROGComponent;
-using TelvoTro.ROGUtilities;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Common
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using Common = WelnoDex.Common;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {
@@ -117,7 +118,7 @@ namespace WelnoDex.Module
                     // path.
                     if (value < ContentPanel.Children.Count)
                     {
-                        (ContentPanel.Children[value] as Common.ELVAVELNumberSwitchButton).IsChecked = true;
+                        (ContentPanel.Children[value] as Common.ROGNumberSwitchButton).IsChecked = true;
                     }
                 }
             }
@@ -166,11 +167,11 @@ namespace WelnoDex.Module
                 {
                     foreach (var tItem in ContentPanel.Children)
                     {
-                        (tItem as Common.ELVAVELNumberSwitchButton).IsEnabled = true;
+                        (tItem as Common.ROGNumberSwitchButton).IsEnabled = true;
                     }
                     return;
                 }
-                foreach (Common.ELVAVELNumberSwitchButton tItem in ContentPanel.Children)
+                foreach (Common.ROGNumberSwitchButton tItem in ContentPanel.Children)
                 {
                     tItem.IsEnabled = (tItem.DisplayNumber == lockIndex);
                 }
@@ -206,7 +207,7 @@ namespace WelnoDex.Module
         /// A single delegate instance is kept so the same object can later be unsubscribed from
         /// each button.
         /// </summary>
-        private Common.ELVAVELControlEventHandler ELVAVELControlNotifyCallbackFormSwitchButton = null;
+        private ROGControlEventHandler ELVAVELControlNotifyCallbackFormSwitchButton = null;
         private double DEFAULT_WIDTH_SIZE = 52;
         /// <summary>
         /// Class constructor
@@ -214,21 +215,21 @@ namespace WelnoDex.Module
         public ELVAVELNumSwitchBtnModule()
         {
             InitializeComponent();
-            ELVAVELControlNotifyCallbackFormSwitchButton = new Common.ELVAVELControlEventHandler(ELVAVELControlNotifyEventFormSwitchButton);
+            ELVAVELControlNotifyCallbackFormSwitchButton = new ROGControlEventHandler(ELVAVELControlNotifyEventFormSwitchButton);
         }
 
         private void AddEventToSwitch()
         {
-            foreach (Common.ELVAVELNumberSwitchButton tItem in ContentPanel.Children)
+            foreach (Common.ROGNumberSwitchButton tItem in ContentPanel.Children)
             {
-                tItem.ELVAVELControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
+                tItem.ROGControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
             }
         }
         private void RemoveEventToSwitch()
         {
-            foreach (Common.ELVAVELNumberSwitchButton tItem in ContentPanel.Children)
+            foreach (Common.ROGNumberSwitchButton tItem in ContentPanel.Children)
             {
-                tItem.ELVAVELControlNotifyEvent -= ELVAVELControlNotifyCallbackFormSwitchButton;
+                tItem.ROGControlNotifyEvent -= ELVAVELControlNotifyCallbackFormSwitchButton;
             }
         }
 
@@ -280,12 +281,12 @@ namespace WelnoDex.Module
             // Rebuilding drops the old buttons along with their handlers; their count must still
             // match Count for SelectedIndex and LockStatus to index correctly.
             ContentPanel.Children.Clear();
-            Common.ELVAVELNumberSwitchButton tELVAVELNumberSwitchButton = null;
+            Common.ROGNumberSwitchButton tELVAVELNumberSwitchButton = null;
             for (int i = 1; i <= Count; i++)
             {
-                tELVAVELNumberSwitchButton = new Common.ELVAVELNumberSwitchButton();
+                tELVAVELNumberSwitchButton = new Common.ROGNumberSwitchButton();
                 tELVAVELNumberSwitchButton.DisplayNumber = i;
-                tELVAVELNumberSwitchButton.ELVAVELControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
+                tELVAVELNumberSwitchButton.ROGControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
                 tELVAVELNumberSwitchButton.GroupName = this.GroupName;
                 tELVAVELNumberSwitchButton.IsChecked = (i == SelectedIndex);
                 // Here the locked number disables its own button, while LockStatus leaves only

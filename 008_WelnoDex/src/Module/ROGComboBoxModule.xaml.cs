@@ -3,17 +3,18 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using WelnoDex.Common;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {
     public partial class ROGComboBoxModule : UserControl
     {
         /// <summary>
-        /// Kept here until Loaded, then passed to the inner ROGComboBox.
+        /// Kept here until Loaded, then passed to the inner ELVAVELComboBox.
         /// </summary>
         private IEnumerable g_ItemsList;
         private String g_Title;
-        private ROGControlEventHandler ROGControlNotifyCallback;
+        private ELVAVELControlEventHandler ROGControlNotifyCallback;
         /// <summary>
         /// Base title font size, multiplied by WidthScale.
         /// </summary>
@@ -107,14 +108,14 @@ namespace WelnoDex.Module
         /// Before Loaded, handlers are only collected. Loaded attaches the collected delegate to
         /// the inner box and Unloaded detaches it.
         /// </summary>
-        public event ROGControlEventHandler ROGControlNotifyEvent
+        public event ELVAVELControlEventHandler ROGControlNotifyEvent
         {
             add
             {
                 this.ROGControlNotifyCallback += value;
                 if (this.IsLoaded == true)
                 {
-                    this.ComboxBoxList.ROGControlNotifyEvent += this.ROGControlNotifyCallback;
+                    this.ComboxBoxList.ELVAVELControlNotifyEvent += this.ROGControlNotifyCallback;
                 }
             }
             remove
@@ -122,7 +123,7 @@ namespace WelnoDex.Module
                 this.ROGControlNotifyCallback -= value;
                 if (this.IsLoaded == true)
                 {
-                    this.ComboxBoxList.ROGControlNotifyEvent -= this.ROGControlNotifyCallback;
+                    this.ComboxBoxList.ELVAVELControlNotifyEvent -= this.ROGControlNotifyCallback;
                 }
             }
         }
@@ -140,11 +141,11 @@ namespace WelnoDex.Module
             ROGComponent_ChangeSize();
 
             ROGBase.ROGControlSizeChangeEvent += this.ROGComponent_ChangeSize;
-            this.ComboxBoxList.ROGControlNotifyEvent += this.ROGControlNotifyCallback;
+            this.ComboxBoxList.ELVAVELControlNotifyEvent += this.ROGControlNotifyCallback;
         }
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.ComboxBoxList.ROGControlNotifyEvent -= this.ROGControlNotifyCallback;
+            this.ComboxBoxList.ELVAVELControlNotifyEvent -= this.ROGControlNotifyCallback;
             ROGBase.ROGControlSizeChangeEvent -= this.ROGComponent_ChangeSize;
         }
 

@@ -1,10 +1,11 @@
 using Microsoft.Win32;
 using WelnoDex.Common;
-using TelvoTro.ROGFreeUpMemory;
+using TelvoTro.ELVAVELFreeUpMemory;
 using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {

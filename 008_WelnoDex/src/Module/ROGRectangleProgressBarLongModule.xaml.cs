@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using WelnoDex.Common;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {

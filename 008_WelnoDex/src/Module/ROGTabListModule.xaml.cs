@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Input;
 using WelnoDex.Common;
 using System.Windows.Threading;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WelnoDex.Common;
 using System.Windows.Input;
+using ROGDialogResource.Common;
 
 namespace WelnoDex.Module
 {
@@ -127,40 +128,40 @@ namespace WelnoDex.Module
         }
 
         /// <summary>
-        /// ToggleSwitchStatues values are cast to array indices. ROGToggleSwitchImage.ONImage and
+        /// ToggleSwitchStatues values are cast to array indices. ELVAVELToggleSwitchImage.ONImage and
         /// OFFImage must have an entry at each index used.
         /// </summary>
         public void NormalStatus()
         {
             if (IsChecked)
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.NormalStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.NormalStatus];
             }
             else
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.NormalStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.NormalStatus];
             }
         }
         public void DisableStatus()
         {
             if (IsChecked)
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.DisableStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.DisableStatus];
             }
             else
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.DisableStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.DisableStatus];
             }
         }
         public void HoverStatus()
         {
             if (IsChecked)
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.HoverStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.ONImage[(int)ToggleSwitchStatues.HoverStatus];
             }
             else
             {
-                ToggleSwitchStatus.Source = ROGToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.HoverStatus];
+                ToggleSwitchStatus.Source = ELVAVELToggleSwitchImage.OFFImage[(int)ToggleSwitchStatues.HoverStatus];
             }
         }
         private void ROGComponent_MouseLeave(object sender, MouseEventArgs e)

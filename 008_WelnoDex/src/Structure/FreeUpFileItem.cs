@@ -54,7 +54,7 @@ namespace WelnoDex.Structure
 		/// <summary>
 		/// Entries built here get ID "0", so CPU and memory always show "---".
 		/// </summary>
-		public FreeUpFileItem(ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
+		public FreeUpFileItem(TorvoTix.ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
 		{
 			ImageSource Icon = null;
 			//set icon

@@ -46,7 +46,7 @@ namespace WelnoDex.Structure
 			g_ID = "0";
 		}
 
-		public FreeUpFileList(ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
+		public FreeUpFileList(TorvoTix.ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
 		{
 			g_ProcessType = ReleaseFileInfo.ProcessType;
 			g_ClosePath = g_FullFilePath = ReleaseFileInfo.FullPath;
