@@ -27,6 +27,7 @@ namespace WelnoDex
 
             private void Window_Loaded(object sender, RoutedEventArgs e)
             {
+                this.CloseWindowButton.Visibility = CloseButtonVisibility;
                 MaskImage.Source = new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + "briveria_rog_bg_overlay.png"));
                 Level5.SizeChanged += new SizeChangedEventHandler(Level5_SizeChanged);
             }

@@ -134,6 +134,7 @@ namespace WelnoDex.Module
                 AppTitle.Content = tValue.ToString();
 
             ELVAVELComponent_ChangeSize();
+            Common.ELVAVELBase.ELVAVELControlSizeChangeEvent += ELVAVELComponent_ChangeSize;
             CPUArrow.MouseEnter += ArrowEvent_MouseEnter;
             CPUArrow.MouseLeave += Arrow_MouseLeave;
             // Down and up share one handler, which tells them apart by ButtonState: pressed shows
@@ -148,8 +149,6 @@ namespace WelnoDex.Module
         }
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // This removes a size-change handler that this control never adds in Loaded, so
-            // removing it here has no effect.
             Common.ELVAVELBase.ELVAVELControlSizeChangeEvent -= ELVAVELComponent_ChangeSize;
             CPUArrow.MouseEnter -= ArrowEvent_MouseEnter;
             CPUArrow.MouseLeave -= Arrow_MouseLeave;

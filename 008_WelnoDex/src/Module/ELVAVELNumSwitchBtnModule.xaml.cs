@@ -113,12 +113,10 @@ namespace WelnoDex.Module
 
                 if (this.IsLoaded)
                 {
-                    // This indexes Children from zero while numbers start at 1, so value n checks
-                    // the button showing n + 1, and the last number is never reached through this
-                    // path.
-                    if (value < ContentPanel.Children.Count)
+                    // Numbers start at 1, so number n is child n - 1.
+                    if (value > 0 && value <= ContentPanel.Children.Count)
                     {
-                        (ContentPanel.Children[value] as Common.ROGNumberSwitchButton).IsChecked = true;
+                        (ContentPanel.Children[value - 1] as Common.ROGNumberSwitchButton).IsChecked = true;
                     }
                 }
             }
