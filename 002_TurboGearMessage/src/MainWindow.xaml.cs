@@ -66,7 +66,7 @@ namespace TurboGearMessage
             lock (this.LockDisplay)
             {
                 bool tmpIsAuraInstallExist = false;
-                ROGRegistry.ROGRegSetting.IsInstallRuning(ref tmpIsAuraInstallExist);
+                ROGRegSetting.IsInstallRuning(ref tmpIsAuraInstallExist);
 
                 if (tmpIsAuraInstallExist)
                 {
@@ -76,7 +76,7 @@ namespace TurboGearMessage
                 {
                     // DialogType is static; ComputerControlRate and the restart button read it
                     // later.
-                    DialogType = ROGRegistry.ROGRegSetting.HaveRebootFlag();
+                    DialogType = ROGRegSetting.HaveRebootFlag();
 
                     // Only 0 to 2 have layouts. A negative value or 3 and above means nothing to
                     // show.

@@ -15,7 +15,7 @@ namespace ROGDialogResource.Common
     public partial class ROGButton : UserControl
     {
         /// <summary>
-        /// The change callback copies the new value into a plain field. Setting DisplayText in code
+        /// The change callback copies the new value into a plain field and onto the label. Setting DisplayText in code
         /// does not update this property.
         /// </summary>
         public static readonly DependencyProperty DisplayTextProperty = DependencyProperty.Register("DisplayText",
@@ -42,6 +42,7 @@ namespace ROGDialogResource.Common
             set
             {
                 this.g_DisplayText = value;
+                this.Message.DisplayText = value;
             }
         }
 

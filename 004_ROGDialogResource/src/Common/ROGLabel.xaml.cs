@@ -80,6 +80,7 @@ namespace ROGDialogResource.Common
             set
             {
                 this.g_DisplayText = value;
+                this.ContentLabel.Content = value;
             }
         }
         /// <summary>
