@@ -57,7 +57,7 @@ namespace WelnoDex.Common
         public string DisplayText
         {
             get { return g_DisplayText; }
-            set { g_DisplayText = value; }
+            set { g_DisplayText = value; Message.DisplayText = value; }
         }
         /// <summary>
         /// Size in unscaled units; the applied FontSize is this times WidthScale, e.g. 20 at scale

@@ -93,6 +93,7 @@ namespace WelnoDex.Common
             set
             {
                 g_DisplayText = value;
+                ContentLabel.Content = value;
             }
         }
 

@@ -68,6 +68,7 @@ namespace WelnoDex.Common
             {
 
                 g_DisplayText = value;
+                Message.DisplayText = value;
 
             }
         }

@@ -76,6 +76,7 @@ namespace WelnoDex.Common
             set
             {
                 g_DisplayText = value;
+                this.Message.DisplayText = value;
             }
         }
 
