@@ -13,6 +13,8 @@ namespace Installer
     public class Installer1 : System.Configuration.Install.Installer
     {
         private IContainer components;
+        private ServiceProcessInstaller serviceProcessInstaller1;
+        private ServiceInstaller serviceInstaller1;
         string g_strSetupFlag = @"SOFTWARE\BRIVERIA\ROG Gaming Center\Installer";
         public Installer1()
         {
@@ -78,6 +80,8 @@ namespace Installer
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand)]
         public override void Install(IDictionary stateSaver)
         {
+            // installutil runs on this assembly; the service it registers is DorraBex.exe beside it.
+            Context.Parameters["assemblypath"] = Path.Combine(Path.GetDirectoryName(Context.Parameters["assemblypath"]), "DorraBex.exe");
             base.Install(stateSaver);
         }
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand)]
@@ -172,6 +176,13 @@ namespace Installer
         private void InitializeComponent()
         {
             components = new Container();
+            this.serviceProcessInstaller1 = new ServiceProcessInstaller();
+            this.serviceInstaller1 = new ServiceInstaller();
+            // The service runs as LocalSystem: it tunes the hardware and controls other services.
+            this.serviceProcessInstaller1.Account = ServiceAccount.LocalSystem;
+            this.serviceInstaller1.ServiceName = "DorraBex";
+            this.serviceInstaller1.StartType = ServiceStartMode.Automatic;
+            this.Installers.AddRange(new System.Configuration.Install.Installer[] { this.serviceProcessInstaller1, this.serviceInstaller1 });
         }
     }
   

@@ -407,14 +407,14 @@ namespace DorraBex
                         // Define how to switch between drivers and applications for V1/V2
                         if (g_OverclockClass.SupportTurboGearMode == 2 || g_OverclockClass.SupportTurboGearMode == 4)
                         {
-                            if (g_TurboGearModeClass.KeepMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                            if (g_TurboGearModeClass.KeepMode == TurboGearMode.Manual)
                             {
                                 Logger.log_info("Real Turbo Mode - " + g_TurboGearModeClass.CurrentMode, this.GetType().Name, MethodBase.GetCurrentMethod().Name);
                                 g_IsResetToDefault = g_OverclockClass.CheckManualCofnigureFile((int)g_TurboGearModeClass.CurrentMode);
                                 if (g_IsResetToDefault)
                                 {
-                                    g_TurboGearModeClass.KeepMode = TurboGearMode.TURBOGEAR_MODE_OPTIMIZED;
-                                    g_TurboGearModeClass.CurrentMode = TurboGearMode.TURBOGEAR_MODE_OPTIMIZED;
+                                    g_TurboGearModeClass.KeepMode = TurboGearMode.Extreme;
+                                    g_TurboGearModeClass.CurrentMode = TurboGearMode.Extreme;
                                 }
                                 Logger.log_info("CheckManualCofnigureFile - " + g_IsResetToDefault.ToString(), this.GetType().Name, MethodBase.GetCurrentMethod().Name);
                                 // A backup copy is restored only when the check reset to defaults.
@@ -560,53 +560,53 @@ namespace DorraBex
             switch (command)
             {
                 // The command names and target modes are crossed: the Idea command selects
-                // STANDARD, and the Stnadard command selects IDEA. The pairs in this switch must
+                // STANDARD, and the Stnadard command selects Optimized. The pairs in this switch must
                 // be kept as written.
                 case (int)ROGDeviceActiveInformation.ROGTurboGearIdea:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                    TargetMode = TurboGearMode.Standard;
                     IsEnableRestart = true;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearStnadard:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_IDEA;
+                    TargetMode = TurboGearMode.Optimized;
                     IsEnableRestart = true;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearOptimized:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_OPTIMIZED;
+                    TargetMode = TurboGearMode.Extreme;
                     IsEnableRestart = true;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearMoodeManual:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_MANUAL;
+                    TargetMode = TurboGearMode.Manual;
                     IsEnableRestart = true;
                     break;
                 case (int)PowerBroadcastStatusInformation.PowerBroadcastEnterOrExitAcDc:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                    TargetMode = TurboGearMode.Standard;
                     IsEnableRestart = true;
                     break;
-                // CharmTurboGearModeManual applies MOOD_QUIET. That mode is never stored as
+                // CharmTurboGearModeManual applies Default. That mode is never stored as
                 // KeepMode, so it does not survive as the remembered profile.
                 case (int)CharmRequiredInformation.CharmTurboGearModeManual:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_MOOD_QUIET;
+                    TargetMode = TurboGearMode.Default;
                     break;
                 case (int)ROGDeviceActiveInformation.RunningMode:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                    TargetMode = TurboGearMode.Standard;
                     IsEnableRestart = false;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearStnadardWithoutRestart:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_IDEA;
+                    TargetMode = TurboGearMode.Optimized;
                     IsEnableRestart = false;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearOptimizedWithoutRestart:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_OPTIMIZED;
+                    TargetMode = TurboGearMode.Extreme;
                     IsEnableRestart = false;
                     break;
                 case (int)ROGDeviceActiveInformation.ROGTurboGearMoodeManualWithoutRestart:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_MANUAL;
+                    TargetMode = TurboGearMode.Manual;
                     IsEnableRestart = false;
                     break;
                 // This is the only command that sets IsTraditionalMode. It suppresses the restart
                 // notice in the user-initiated branch even when RestartRequired is true.
                 case (int)ROGDeviceActiveInformation.ROGTurboGearOptimizedWithoutMessage:
-                    TargetMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                    TargetMode = TurboGearMode.Standard;
                     IsEnableRestart = false;
                     IsTraditionalMode = true;
                     break;
@@ -633,9 +633,9 @@ namespace DorraBex
                 case (int)ROGDeviceActiveInformation.GPUDataForGPUOCDriver:
                     // GPU data is reapplied only while the current mode is manual. The second
                     // argument true is passed only from here and from no mode switch.
-                    if (g_OverclockClass != null && g_TurboGearModeClass != null && g_TurboGearModeClass.CurrentMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                    if (g_OverclockClass != null && g_TurboGearModeClass != null && g_TurboGearModeClass.CurrentMode == TurboGearMode.Manual)
                     {
-                        g_OverclockClass.TuningMode((int)TurboGearMode.TURBOGEAR_MODE_MANUAL, true);
+                        g_OverclockClass.TuningMode((int)TurboGearMode.Manual, true);
                     }
 
                     break;
@@ -666,7 +666,7 @@ namespace DorraBex
                         g_TurboGearModeClass.CurrentMode = TargetMode;
                         if (IsUserChangeMode)
                         {
-                            if (TargetMode != TurboGearMode.TURBOGEAR_MODE_MOOD_QUIET)
+                            if (TargetMode != TurboGearMode.Default)
                             {
                                 // KeepMode is the profile restored after power, dock and resume
                                 // events. It is updated only by user-initiated, non-quiet changes.
@@ -814,13 +814,13 @@ namespace DorraBex
             {
                 TurboGearMode TargetRealMode = g_TurboGearModeClass.CurrentMode;
                 Logger.log_info("GetRealTurboGearMode : " + TargetRealMode, this.GetType().Name, MethodBase.GetCurrentMethod().Name);// Logger
-                // On AC power with an optimized or manual mode already applied, a non-manual
+                // On AC power with an Extreme or Manual mode already applied, a non-manual
                 // profile is re-applied without a restart, and a manual profile re-applies only
                 // the GPU part.
-                if (TargetRealMode == TurboGearMode.TURBOGEAR_MODE_OPTIMIZED
-                    || TargetRealMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                if (TargetRealMode == TurboGearMode.Extreme
+                    || TargetRealMode == TurboGearMode.Manual)
                 {
-                    if (TargetMode != TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                    if (TargetMode != TurboGearMode.Manual)
                     {
                         OverClockCommandProcude((int)ROGDeviceActiveInformation.ROGTurboGearOptimizedWithoutRestart, false);
                     }
@@ -829,9 +829,9 @@ namespace DorraBex
                     {
                         if (g_OverclockClass != null)
                         {
-                            if (g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.TURBOGEAR_MODE_MANUAL))
+                            if (g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.Manual))
                             {
-                                g_TurboGearModeClass.CurrentMode = TurboGearMode.TURBOGEAR_MODE_MANUAL;
+                                g_TurboGearModeClass.CurrentMode = TurboGearMode.Manual;
                             }
 
                         }
@@ -847,7 +847,7 @@ namespace DorraBex
                     // manual settings. Otherwise it issues a standard switch, which avoids a
                     // restart only when at least 3 modes are supported and the applied mode is not
                     // already standard.
-                    if (TargetMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                    if (TargetMode == TurboGearMode.Manual)
                     {
                         IsLockedMode = true;
                         ROGRegSetting.SetLockedModeFlag();
@@ -869,7 +869,7 @@ namespace DorraBex
                         int Command = (int)ROGDeviceActiveInformation.RunningMode;
                         if (g_OverclockClass.SupportTurboGearMode >= 3)
                         {
-                            if (TargetRealMode != TurboGearMode.TURBOGEAR_MODE_STANDARD)
+                            if (TargetRealMode != TurboGearMode.Standard)
                             {
                                 Command = (int)ROGDeviceActiveInformation.ROGTurboGearStnadardWithoutRestart;
                             }
@@ -885,7 +885,7 @@ namespace DorraBex
             else
             {
                 // Currenet Mode Is Manual
-                if (TargetMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                if (TargetMode == TurboGearMode.Manual)
                 {
                     IsLockedMode = true;
                     ROGRegSetting.SetLockedModeFlag();
@@ -923,7 +923,7 @@ namespace DorraBex
                 return;
             }
 
-            // The default is standard, and only AC power with an optimized or manual applied mode
+            // The default is standard, and only AC power with an Extreme or Manual applied mode
             // unlocks. Driver mode (OverClockType 3), or a state where no restart notice is
             // pending, clears the lock immediately.
             bool IsStandardMode = true;// default
@@ -931,8 +931,8 @@ namespace DorraBex
             if (g_TurboGearModeClass.IsACMode)
             {
                 TurboGearMode CurrentMode = g_TurboGearModeClass.CurrentMode;
-                if (CurrentMode == TurboGearMode.TURBOGEAR_MODE_OPTIMIZED
-                    || CurrentMode == TurboGearMode.TURBOGEAR_MODE_MANUAL)
+                if (CurrentMode == TurboGearMode.Extreme
+                    || CurrentMode == TurboGearMode.Manual)
                 {
                     IsStandardMode = false;
                     if (g_OverclockClass != null)
@@ -976,14 +976,14 @@ namespace DorraBex
                     // first.
                     if (IsStandardMode)
                     {
-                        RelatedGPUTuningResult = g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.TURBOGEAR_MODE_STANDARD);
-                        g_OverclockClass.SetDNotifyControl((int)TurboGearMode.TURBOGEAR_MODE_STANDARD);
+                        RelatedGPUTuningResult = g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.Standard);
+                        g_OverclockClass.SetDNotifyControl((int)TurboGearMode.Standard);
                     }
 
                     else
                     {
-                        g_OverclockClass.SetDNotifyControl((int)TurboGearMode.TURBOGEAR_MODE_MANUAL);
-                        RelatedGPUTuningResult = g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.TURBOGEAR_MODE_MANUAL);
+                        g_OverclockClass.SetDNotifyControl((int)TurboGearMode.Manual);
+                        RelatedGPUTuningResult = g_OverclockClass.SetGPUTuningMode((int)TurboGearMode.Manual);
                     }
 
                 }
@@ -994,7 +994,7 @@ namespace DorraBex
                     {
                         if (IsStandardMode)
                         {
-                            g_TurboGearModeClass.CurrentMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                            g_TurboGearModeClass.CurrentMode = TurboGearMode.Standard;
                             if (g_OverclockClass != null)
                             {
                                 if (g_OverclockClass.IsForceRestart())
@@ -1009,7 +1009,7 @@ namespace DorraBex
 
                         else
                         {
-                            g_TurboGearModeClass.CurrentMode = TurboGearMode.TURBOGEAR_MODE_MANUAL;
+                            g_TurboGearModeClass.CurrentMode = TurboGearMode.Manual;
 
                             // The Customization notice is shown at most once per pending restart
                             // message, and the flag is cleared after it is sent.
@@ -1033,7 +1033,7 @@ namespace DorraBex
 
                 else
                 {
-                    g_TurboGearModeClass.CurrentMode = TurboGearMode.TURBOGEAR_MODE_STANDARD;
+                    g_TurboGearModeClass.CurrentMode = TurboGearMode.Standard;
                     TurboGearMessageStatus((int)RebootFlag.DriverMessage);
                 }
 
@@ -1268,9 +1268,9 @@ namespace DorraBex
             bool IsSuccessed = g_OverclockClass.CPUTuningIsSuccessed;
             string logDirectory = ROGRegSetting.GetAgingToolsLogDirectory(string.Empty);
             Logger.log_info("Result File Directory : " + logDirectory, this.GetType().Name, MethodBase.GetCurrentMethod().Name);
-            // Only modes up to OPTIMIZED are recorded, because switchMode has labels only for
+            // Only modes up to Extreme are recorded, because switchMode has labels only for
             // indexes 0 to 3.
-            if (!string.IsNullOrEmpty(logDirectory) && m_SwitchMode <= (int)TurboGearMode.TURBOGEAR_MODE_OPTIMIZED)
+            if (!string.IsNullOrEmpty(logDirectory) && m_SwitchMode <= (int)TurboGearMode.Extreme)
             {
                 try
                 {
