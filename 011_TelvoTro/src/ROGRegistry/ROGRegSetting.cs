@@ -199,6 +199,7 @@ namespace TelvoTro.ROGRegistry
 
         public static int GetRealTurboGearMode() { return RelayCommandHelper.RealTurboGearMode; }
         public static int GetTurboGearMode() { return GetCommonInt("TurboGearMode", 1); }
+        public static void SetTurboGearMode(int Mode) { SetCommon("TurboGearMode", Mode); }
         public static bool GetECOModeStatus() { return GetCommonInt("ECOModeStatus") == 1; }
         public static bool IsRelpaceATKPackage() { return GetCommonInt("ReplaceATKPackage") == 1; }
 
