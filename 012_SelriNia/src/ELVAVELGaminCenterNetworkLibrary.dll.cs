@@ -56,7 +56,7 @@ public delegate void ConnecteionStatusDelegate(ConnectStatus connectstatus, Obje
 /// Underlying type is sbyte, so every code fits in one signed byte; the non-negative codes are
 /// feature commands and the negative ones are session and control codes.
 /// </summary>
-public enum ELVAVEL_GAMING_CENTER_COMMAND : sbyte {
+public enum ROG_GAMING_CENTER_COMMAND : sbyte {
 SYSTEMFANCONTROL = 0,
 DOCKINGFANCONTROL = 1,
 SPLENDID = 2,

@@ -6,7 +6,7 @@ using TorvoTix.ROGGamingProfileXmlHelper;
 using System.Windows;
 using BriveriaWin32API;
 using System.Diagnostics;
-using TorvoTix.ROGMachineInformationXMLHelper;
+using TorvoTix.ELVAVELMachineInformationXMLHelper;
 using System.Resources;
 using System.Reflection;
 using System.Globalization;
@@ -130,7 +130,7 @@ namespace SelriNia
             try
             {
 
-                ROGGamingProfileNotifyXmlHelper xmlHelper = new ROGGamingProfileNotifyXmlHelper();
+                ELVAVELGamingProfileNotifyXmlHelper xmlHelper = new ELVAVELGamingProfileNotifyXmlHelper();
                 string iconFileName = null;
 
                 // Clears the previous icons and resources first, so every call rebuilds IconUMS
@@ -253,7 +253,7 @@ namespace SelriNia
             try
             {
 
-                ROGGamingProfileNotifyXmlHelper xmlHelper = new ROGGamingProfileNotifyXmlHelper();
+                ELVAVELGamingProfileNotifyXmlHelper xmlHelper = new ELVAVELGamingProfileNotifyXmlHelper();
                 string iconFileName = null;
                 UnInitiaClass();
 

@@ -12,9 +12,6 @@ using System.Net.NetworkInformation;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using TorvoTix.XMLHelper;
-using TorvoTix.Model;
-using TorvoTix.ModelDataInstance;
 using TorvoTix;
 using TelvoTro;
 using BriveriaWin32API;
@@ -424,7 +421,7 @@ namespace SelriNia
             // first. Then comes a length-prefixed UTF-16 user name. After that come zero or more
             // listener records until the buffer ends. A length prefix is a 4-byte Int32 in machine
             // byte order.
-            int offset = 30;
+            int offset = System.Text.Encoding.Unicode.GetByteCount("ValraRen");
             DeviceInformation deviceInformation = null;
             try
             {
@@ -432,7 +429,7 @@ namespace SelriNia
                 {
                     return null;
                 }
-                string commandName = System.Text.Encoding.Unicode.GetString(BufferData, 0, 30);
+                string commandName = System.Text.Encoding.Unicode.GetString(BufferData, 0, offset);
                 if (commandName == "ValraRen")
                 {
                     deviceInformation = new DeviceInformation();
