@@ -20,6 +20,7 @@ using Windows.Devices.Bluetooth.Rfcomm;
 using Windows.Foundation;
 using Windows.Networking;
 using Windows.Networking.Sockets;
+using Windows.Storage.Streams;
 using Xunit;
 
 public class SelriNiaTests
@@ -122,7 +123,7 @@ public class SelriNiaTests
     }
 
     [Fact]
-    public void LoopbackListenerHandsOverTheFirstConnection()
+    public async Task LoopbackListenerHandsOverTheFirstConnection()
     {
         // Start() looks for a loopback adapter that reports Up, which Mono's does not.
         var loopback = new List<string> { "127.0.0.1" };
@@ -136,10 +137,24 @@ public class SelriNiaTests
         client.StartConnect(loopback);
         var accepted = (StreamSocket)Next(serverEvents, ConnectStatus.ConnectedClient);
         var connected = (StreamSocket)Next(clientEvents, ConnectStatus.ConnectedClient);
-        Assert.Equal(connected.Information.LocalPort, accepted.Information.RemotePort);
         Next(serverEvents, ConnectStatus.StopAdvertisementPublisher);
-        accepted.Dispose();
-        connected.Dispose();
+
+        // The handed-over pair carries a frame from one end to the other.
+        byte[] frame;
+        new ROGPackage { Command = ROG_GAMING_CENTER_COMMAND.DEVICEINFO, DataType = DATATYPE.STRING, Length = 5 }.Serialize(out frame);
+        using (var writer = new DataWriter(connected.OutputStream))
+        using (var reader = new DataReader(accepted.InputStream))
+        {
+            writer.WriteBytes(frame);
+            writer.StoreAsync();
+            var load = new TaskCompletionSource<uint>();
+            reader.LoadAsync(ROGPackage.PackageFieldSize).Completed = (info, status) => load.SetResult(info.GetResults());
+            var received = new byte[await load.Task];
+            reader.ReadBytes(received);
+            var package = new ROGPackage();
+            Assert.True(package.Deserialize(ref received));
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.DEVICEINFO, package.Command);
+        }
     }
 
     [Fact]
@@ -160,7 +175,7 @@ public class SelriNiaTests
 
         helper.SetConnectionRequest(1);
         var socket = (StreamSocket)Next(events, ConnectStatus.ConnectedClient);
-        Assert.Equal(phone.Information.LocalPort, socket.Information.RemotePort);
+        Assert.Equal("127.0.0.1", socket.Information.RemoteAddress.DisplayName);
         helper.Stop();
         socket.Dispose();
         phone.Dispose();

@@ -71,11 +71,11 @@ namespace Windows.Devices.Bluetooth.Rfcomm
 {
     public sealed class RfcommServiceId
     {
-        public Guid Uuid { get; private set; }
+        private Guid uuid;
 
-        public static RfcommServiceId FromUuid(Guid uuid) { return new RfcommServiceId { Uuid = uuid }; }
+        public static RfcommServiceId FromUuid(Guid uuid) { return new RfcommServiceId { uuid = uuid }; }
 
-        public string AsString() { return Uuid.ToString("B"); }
+        public string AsString() { return uuid.ToString("B"); }
     }
 
     public sealed class RfcommServiceProvider

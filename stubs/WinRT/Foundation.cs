@@ -14,14 +14,12 @@ namespace Windows.Foundation
     public interface IAsyncAction
     {
         AsyncActionCompletedHandler Completed { get; set; }
-        AsyncStatus Status { get; }
         void GetResults();
     }
 
     public interface IAsyncOperation<TResult>
     {
         AsyncOperationCompletedHandler<TResult> Completed { get; set; }
-        AsyncStatus Status { get; }
         TResult GetResults();
     }
 
@@ -33,7 +31,7 @@ namespace Windows.Foundation
 
         internal AsyncTask(Task<T> task) { this.task = task; }
 
-        public AsyncStatus Status
+        private AsyncStatus Status
         {
             get
             {

@@ -1,7 +1,7 @@
 // Stand-in for WinRT Windows.Networking(.Connectivity, .Sockets) (not available to net48 on this
 // machine), over System.Net.Sockets: StreamSocket(Listener) over TCP, DatagramSocket over UDP with
-// multicast. A listener bound to a service name that is not a port number is an RFCOMM channel
-// (see Devices.cs): it listens on the loopback interface only.
+// multicast. A listener bound by service name is an RFCOMM channel (see Devices.cs): it listens on
+// the loopback interface only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,15 +34,9 @@ namespace Windows.Networking
         public EndpointPair(HostName localHostName, string localServiceName, HostName remoteHostName, string remoteServiceName)
         {
             LocalHostName = localHostName;
-            LocalServiceName = localServiceName;
-            RemoteHostName = remoteHostName;
-            RemoteServiceName = remoteServiceName;
         }
 
-        public HostName LocalHostName { get; set; }
-        public string LocalServiceName { get; set; }
-        public HostName RemoteHostName { get; set; }
-        public string RemoteServiceName { get; set; }
+        public HostName LocalHostName { get; private set; }
     }
 }
 
@@ -98,12 +92,11 @@ namespace Windows.Networking.Sockets
         {
             IPEndPoint local = socket == null ? null : socket.LocalEndPoint as IPEndPoint;
             IPEndPoint remote = socket == null ? null : socket.RemoteEndPoint as IPEndPoint;
-            if (local != null) { LocalAddress = new HostName(local.Address.ToString()); LocalPort = local.Port.ToString(); }
+            if (local != null) LocalAddress = new HostName(local.Address.ToString());
             if (remote != null) { RemoteAddress = RemoteHostName = new HostName(remote.Address.ToString()); RemotePort = remote.Port.ToString(); }
         }
 
         public HostName LocalAddress { get; private set; }
-        public string LocalPort { get; private set; }
         public HostName RemoteAddress { get; private set; }
         public HostName RemoteHostName { get; private set; }
         public string RemotePort { get; private set; }
@@ -143,7 +136,7 @@ namespace Windows.Networking.Sockets
             });
         }
 
-        /// <summary>Nothing waits inside the socket between calls, so there is no I/O to cancel.</summary>
+        /// <summary>Completes at once: the stand-in keeps no pending reads or writes to cancel.</summary>
         public IAsyncAction CancelIOAsync() { return AsyncTask.Done(() => true); }
 
         public void Dispose() { if (client != null) client.Close(); }
@@ -166,15 +159,13 @@ namespace Windows.Networking.Sockets
 
         public IAsyncAction BindEndpointAsync(HostName localHostName, string localServiceName)
         {
-            return AsyncTask.Run(() => Listen(localHostName == null ? IPAddress.Any : IPAddress.Parse(localHostName.DisplayName), int.Parse(localServiceName)));
+            return AsyncTask.Run(() => Listen(IPAddress.Parse(localHostName.DisplayName), int.Parse(localServiceName)));
         }
 
+        /// <summary>The service name is an RFCOMM service id: the channel listens on loopback.</summary>
         public IAsyncAction BindServiceNameAsync(string localServiceName)
         {
-            int port;
-            return int.TryParse(localServiceName, out port)
-                ? AsyncTask.Run(() => Listen(IPAddress.Any, port))
-                : AsyncTask.Run(() => Listen(IPAddress.Loopback, 0));
+            return AsyncTask.Run(() => Listen(IPAddress.Loopback, 0));
         }
 
         private void Listen(IPAddress address, int port)

@@ -10,10 +10,7 @@ namespace Windows.Storage.Streams
 {
     public enum UnicodeEncoding { Utf8 = 0, Utf16LE = 1, Utf16BE = 2 }
 
-    public interface IBuffer
-    {
-        uint Length { get; }
-    }
+    public interface IBuffer { }
 
     public interface IInputStream : IDisposable { }
 
@@ -23,7 +20,6 @@ namespace Windows.Storage.Streams
     {
         internal readonly byte[] Data;
         internal ByteBuffer(byte[] data) { Data = data; }
-        public uint Length { get { return (uint)Data.Length; } }
     }
 
     /// <summary>A readable stream, or a sink that takes each store whole (one datagram).</summary>
@@ -51,8 +47,6 @@ namespace Windows.Storage.Streams
         private readonly List<byte> loaded = new List<byte>();
 
         public DataReader(IInputStream inputStream) { input = (ByteStream)inputStream; }
-
-        public uint UnconsumedBufferLength { get { return (uint)loaded.Count; } }
 
         /// <summary>Loads count bytes, fewer only when the stream ends first.</summary>
         public IAsyncOperation<uint> LoadAsync(uint count)
