@@ -14,7 +14,6 @@ namespace Windows.Foundation
     public interface IAsyncAction
     {
         AsyncActionCompletedHandler Completed { get; set; }
-        void GetResults();
     }
 
     public interface IAsyncOperation<TResult>
@@ -52,8 +51,6 @@ namespace Windows.Foundation
             get { return operationHandler; }
             set { operationHandler = value; task.ContinueWith(t => value(this, Status), TaskContinuationOptions.ExecuteSynchronously); }
         }
-
-        void IAsyncAction.GetResults() { task.GetAwaiter().GetResult(); }
 
         public T GetResults() { return task.GetAwaiter().GetResult(); }
     }
