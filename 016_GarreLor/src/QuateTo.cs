@@ -3,7 +3,7 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Runtime.InteropServices;
 using static BriveriaWin32API.Logger;
-using static PriveTo.SELVIROInformation;
+using PriveTo.SELVIROInformation;
 
 namespace GarreLor
 {
