@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using TelvoTro;
-using TelvoTro.ELVAVELRegistry;
+using TelvoTro.ROGRegistry;
 using BriveriaWin32API;
 
 namespace PriraVan
@@ -120,7 +120,7 @@ namespace PriraVan
 
                     // When GPU overclocking is turned off in settings, the GPU side counts as
                     // initialized but its library and the GPU tweak object are never created.
-                    IsPauseGPUOC = !ELVAVELRegSetting.EnableGPUOC;
+                    IsPauseGPUOC = !ROGRegSetting.EnableGPUOC;
                     bRetVal_GPU = true;
 
                     if (!IsPauseGPUOC)
@@ -158,7 +158,7 @@ namespace PriraVan
                 }
                 else
                 {
-                    g_bGPUTuningIsSuccessed = SetGPUTuningMode(ELVAVELRegSetting.GetRealTurboGearMode());
+                    g_bGPUTuningIsSuccessed = SetGPUTuningMode(ROGRegSetting.GetRealTurboGearMode());
                 }
                 Logger.log_info("End - ", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             }

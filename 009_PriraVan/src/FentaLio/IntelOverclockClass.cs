@@ -7,9 +7,10 @@ using Intel.Overclocking.SDK;
 using Intel.Overclocking.SDK.Tuning;
 using GarreLor;
 using TorvoTix;
+using TelvoTro;
 using TelvoTro.ROGRegistry;
 using System.Globalization;
-using AsusWin32API;
+using BriveriaWin32API;
 using System.Management;
 namespace PriraVan.FentaLio
 {
@@ -111,7 +112,7 @@ namespace PriraVan.FentaLio
             theSdk = new Intel.Overclocking.SDK.IntelOverclockingLibrary();
             tuning = theSdk.TuningLib;
             tuning.Initialize();
-            // This list is cached for GetROGTuningItem, and the apply methods refresh it after
+            // This list is cached for GetELVAVELTuningItem, and the apply methods refresh it after
             // each change.
             g_GetAvailableControls = tuning.GetAvailableControls();
             tuning.SetTuningDelay(5);
@@ -176,7 +177,7 @@ namespace PriraVan.FentaLio
 
                     // The XMP frequency is stored only for models whose top mode is TurboInventor
                     // or Manual.
-                    if (SupportTurboGearMode == (uint)TURBO_GEAR_MODE.TurboInventor || SupportTurboGearMode == (uint)TURBO_GEAR_MODE.Manual)
+                    if (SupportTurboGearMode == (uint)TurboGearMode.Optimized || SupportTurboGearMode == (uint)TurboGearMode.Manual)
                     {
                         ROGRegSetting.XMPFrequencyFromRegsitry = TurboGearConfig.XMPFrequency;
                     }
@@ -197,7 +198,7 @@ namespace PriraVan.FentaLio
                 // Modes are loaded from ROGMode to Manual inclusive, and each is stored at its
                 // enum value as the index. The per-mode arrays hold 5 slots, so these enum values
                 // must stay within 0 to 4.
-                for (int GearModeIndex = (int)TURBO_GEAR_MODE.ROGMode; GearModeIndex <= (int)TURBO_GEAR_MODE.Manual; GearModeIndex++)
+                for (int GearModeIndex = (int)TurboGearMode.Standard; GearModeIndex <= (int)TurboGearMode.Manual; GearModeIndex++)
                 {
                     Logger.log_info("SelectedOverClockMode : " + GearModeIndex.ToString(), this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
                     // The configuration object is switched to each mode before reading. Every
@@ -221,7 +222,7 @@ namespace PriraVan.FentaLio
                 }
                 // The manual file is read last, so its values replace the Manual slot filled by
                 // the mode loop.
-                if (SupportTurboGearMode == (int)TURBO_GEAR_MODE.Manual || SupportTurboGearMode == (int)TURBO_GEAR_MODE.TurboInventor)
+                if (SupportTurboGearMode == (int)TurboGearMode.Manual || SupportTurboGearMode == (int)TurboGearMode.Optimized)
                 {
                     
                     LoadManualConfigureFile();
@@ -932,20 +933,20 @@ namespace PriraVan.FentaLio
                     {
                         // MemoryVoltageByATK must already be allocated. LoadConfigureFile creates
                         // it before calling this method.
-                        MemoryVoltageByATK[(int)TURBO_GEAR_MODE.Manual] = TurboGearConfig.MemoryVoltageByATKOnXMP;
+                        MemoryVoltageByATK[(int)TurboGearMode.Manual] = TurboGearConfig.MemoryVoltageByATKOnXMP;
                     }
                     else
                     {
-                        MemoryVoltageByATK[(int)TURBO_GEAR_MODE.Manual] = TurboGearConfig.MemoryVoltageByATK;
+                        MemoryVoltageByATK[(int)TurboGearMode.Manual] = TurboGearConfig.MemoryVoltageByATK;
                     }
 
                 }
                 else
                 {
-                    MemoryVoltageByATK[(int)TURBO_GEAR_MODE.Manual] = TurboGearConfig.MemoryVoltageByATK;
+                    MemoryVoltageByATK[(int)TurboGearMode.Manual] = TurboGearConfig.MemoryVoltageByATK;
                 }
 
-                Logger.log_info("Memory Voltage By ATK : {0} " + MemoryVoltageByATK[(int)TURBO_GEAR_MODE.Manual], this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
+                Logger.log_info("Memory Voltage By ATK : {0} " + MemoryVoltageByATK[(int)TurboGearMode.Manual], this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
                 // _value still holds the parsed memory control here. If the string was empty,
                 // _value keeps its earlier -1. If parsing failed, TryParse set it to 0. In both
                 // cases the multiplier block is skipped.
@@ -991,7 +992,7 @@ namespace PriraVan.FentaLio
                 // Writing the Manual slot needs TurboGearModeForCPU to have been created.
                 // LoadConfigureFile does that before it calls this method when CPU tuning is
                 // supported.
-                TurboGearModeForCPU[(int)TURBO_GEAR_MODE.Manual] = m_ClientTuningProposals;
+                TurboGearModeForCPU[(int)TurboGearMode.Manual] = m_ClientTuningProposals;
             }
             #endregion
 
@@ -1034,7 +1035,7 @@ namespace PriraVan.FentaLio
                 }
 
                  Logger.log_info(string.Format("Memory Clock Offset : {0} - {1} ", strGraphicsClockOffset, GraphicsClockOffset), this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
-                TurboGearModeForGPU[(int)TURBO_GEAR_MODE.Manual] = m_GPUTurboGearItems;                
+                TurboGearModeForGPU[(int)TurboGearMode.Manual] = m_GPUTurboGearItems;                
                 
             }
             #endregion
@@ -1049,14 +1050,14 @@ namespace PriraVan.FentaLio
         {
             Logger.log_info("Begin - Real ROG Mode " + RealROGMode, this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
             bool Result = true;
-            if (!g_SupportCPUTuning || TurboGearModeForCPU[(int)TURBO_GEAR_MODE.Manual] == null)
+            if (!g_SupportCPUTuning || TurboGearModeForCPU[(int)TurboGearMode.Manual] == null)
             {
                 return false;
             }
             
             
             IList<ClientTuningControl> SupportedClients = tuning.GetAvailableControls();
-            ClientTuningProposal[] ManualList = (TurboGearModeForCPU[(int)TURBO_GEAR_MODE.Manual]).ToArray();
+            ClientTuningProposal[] ManualList = (TurboGearModeForCPU[(int)TurboGearMode.Manual]).ToArray();
             ClientTuningControl SupportItem = null;
             if(ManualList == null)
             {
@@ -1068,12 +1069,12 @@ namespace PriraVan.FentaLio
             // ratio are overwritten with the ROG-mode values before comparing. A difference in
             // only those items is then not reported. Other items still compare against the manual
             // values.
-            if (RealROGMode != (int)TURBO_GEAR_MODE.Manual)
+            if (RealROGMode != (int)TurboGearMode.Manual)
             {
-                if (TurboGearModeForCPU[(int)TURBO_GEAR_MODE.ROGMode] != null)
+                if (TurboGearModeForCPU[(int)TurboGearMode.Standard] != null)
                 {
                     Logger.log_info("TurboGearModeForCPU[1]  ", this.GetType().Name, System.Reflection.MethodInfo.GetCurrentMethod().Name);
-                    ClientTuningProposal[] StandardList = (TurboGearModeForCPU[(int)TURBO_GEAR_MODE.ROGMode]).ToArray();
+                    ClientTuningProposal[] StandardList = (TurboGearModeForCPU[(int)TurboGearMode.Standard]).ToArray();
                     int CompareID = -1;
                     if (StandardList != null)
                     {
@@ -1209,7 +1210,7 @@ namespace PriraVan.FentaLio
             g_RestartRequired = false;
             try
             {
-                if (SelectedMode != (int)TURBO_GEAR_MODE.Restore)
+                if (SelectedMode != (int)TurboGearMode.Default)
                 {
                     // Any mode other than Restore must have an index inside the array and a loaded
                     // list. Otherwise nothing is sent to the library.
@@ -1222,12 +1223,12 @@ namespace PriraVan.FentaLio
 
                 List<ClientTuningProposalResult> m_ClientTuningProposalResults = new List<ClientTuningProposalResult>();
                 List<ClientTuningProposal> m_ClientTuningProposal = null;
-                if (SelectedMode == (int)TURBO_GEAR_MODE.Restore)
+                if (SelectedMode == (int)TurboGearMode.Default)
                 {
                     // Restore sends the ROG-mode proposals, not a separate default set, so the
                     // ROG-mode list must have loaded for Restore to work. If it is null, Count
                     // throws and the catch below reports failure.
-                    m_ClientTuningProposal = TurboGearModeForCPU[(int)TURBO_GEAR_MODE.ROGMode];
+                    m_ClientTuningProposal = TurboGearModeForCPU[(int)TurboGearMode.Standard];
                     g_GetAvailableControls =  tuning.GetAvailableControls();
                     // The Restore path rebuilds nothing; it takes the ROG-mode proposal list and
                     // reorders it in place. Each proposal whose Id matches a control the library
@@ -1317,7 +1318,7 @@ namespace PriraVan.FentaLio
                 // false.
                 if (g_GPUTuningControlHelper != null)
                 {
-                    if (SelectedMode == (int)TURBO_GEAR_MODE.Restore)
+                    if (SelectedMode == (int)TurboGearMode.Default)
                     {
                         // Restore sends zero offsets instead of reading a stored profile.
                         bRetVal = g_GPUTuningControlHelper.ConfigureTuningValue(0, 0, 0);
@@ -1347,16 +1348,16 @@ namespace PriraVan.FentaLio
             bool bRetVal = false;
             if(IsStandardMode)
             {
-                bRetVal = SetGPUTuningMode((int)TURBO_GEAR_MODE.ROGMode);
+                bRetVal = SetGPUTuningMode((int)TurboGearMode.Standard);
                 // In standard mode, the GPU is set before the notify control. In manual mode the
                 // order is reversed: the notify control is set first.
-                SetDNotifyControl((int)TURBO_GEAR_MODE.ROGMode);
+                SetDNotifyControl((int)TurboGearMode.Standard);
             }
 
             else
             {
-                SetDNotifyControl((int)TURBO_GEAR_MODE.Manual);
-                bRetVal = SetGPUTuningMode((int)TURBO_GEAR_MODE.Manual);
+                SetDNotifyControl((int)TurboGearMode.Manual);
+                bRetVal = SetGPUTuningMode((int)TurboGearMode.Manual);
             }
             return bRetVal;
 
@@ -1376,11 +1377,11 @@ namespace PriraVan.FentaLio
                 
                 if (IsStandardMode)
                 {
-                    m_ClientProposal = TurboGearModeForCPU[(int)TURBO_GEAR_MODE.ROGMode];
+                    m_ClientProposal = TurboGearModeForCPU[(int)TurboGearMode.Standard];
                 }
                 else
                 {
-                    m_ClientProposal = TurboGearModeForCPU[(int)TURBO_GEAR_MODE.Manual];
+                    m_ClientProposal = TurboGearModeForCPU[(int)TurboGearMode.Manual];
                 }
 
                 // The temporary switch sends only the core multipliers and the cache ratio from
@@ -1462,7 +1463,7 @@ namespace PriraVan.FentaLio
                 ClientTuningControl m_ClientTuningControl;
                 // Only the ROG-mode profile is compared against active values. A null ROG-mode
                 // list throws here, and the catch logs it and returns false.
-                foreach (var Prop in TurboGearModeForCPU[(int)TURBO_GEAR_MODE.ROGMode])
+                foreach (var Prop in TurboGearModeForCPU[(int)TurboGearMode.Standard])
                 {
                     if (Prop.Id == PROCESSOR_CORE_ICC_MAX)
                     {
@@ -1565,7 +1566,7 @@ namespace PriraVan.FentaLio
             return 0;
         }
 
-        public override List<decimal> GetROGTuningItem(uint ItemID, out decimal DefaultValue)
+        public override List<decimal> GetELVAVELTuningItem(uint ItemID, out decimal DefaultValue)
         {
             List<decimal> List = null;
             DefaultValue = 0;

@@ -91,7 +91,7 @@ namespace DorraBex.Pipe.MonitorInformation
             DefaultValue = 0;
             if (g_VelvoZoClass != null)
             {
-                return g_VelvoZoClass.GetELVAVELTuningItem(TuningID, ref DefaultValue);
+                return g_VelvoZoClass.GetELVAVELTuningItem(TuningID, out DefaultValue);
             }
             return null;
         }
