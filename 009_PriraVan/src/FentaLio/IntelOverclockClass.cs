@@ -179,7 +179,7 @@ namespace PriraVan.FentaLio
                     // or Manual.
                     if (SupportTurboGearMode == (uint)TurboGearMode.Optimized || SupportTurboGearMode == (uint)TurboGearMode.Manual)
                     {
-                        ROGRegSetting.XMPFrequencyFromRegsitry = TurboGearConfig.XMPFrequency;
+                        ROGRegSetting.XMPFrequencyFromRegsitry = g_XMPFrequencyByConfig = TurboGearConfig.XMPFrequency;
                     }
                 }
 
