@@ -58,6 +58,7 @@ public class PriraVanTests : IDisposable
         table.SupportOverClockMode = 4;
         table.OverClockType = (int)OVERCLOCK_TYPE.CPU_OVERCLOCK;
         table.XMPFrequency = "3200";
+        table.IsSupportDNotify = true;
         for (int mode = 1; mode <= 4; mode++)
         {
             Assert.True(table.SelectedOverClockMode(mode));
@@ -103,11 +104,17 @@ public class PriraVanTests : IDisposable
     {
         SaveTable();
         var oc = Start();
+        var atk = new BriveriaWin32API.ATKLib();
+        atk.InitializeATKACPIdevice();
         foreach (int mode in new[] { 1, 2, 4 })
         {
             oc.TuningMode(mode, false);
             Assert.True(oc.CPUTuningIsSuccessed && oc.GPUTuningIsSuccessed);
             AssertMode(mode, mode);
+            // D-Notify through ATK: 2 for Standard, 0 for Optimized, 1 otherwise.
+            uint dNotify = 9;
+            Assert.True(atk.One_WMIMethod_INT(BriveriaWin32API.ATKLib.STSD, 0x00120074, ref dNotify));
+            Assert.Equal(new uint[] { 2, 0, 9, 1 }[mode - 1], dNotify);
         }
         // Restore (5) sends the Standard CPU values and zero GPU offsets.
         oc.TuningMode(5, false);
