@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
@@ -9,7 +8,6 @@ using DorraBex;
 using DorraBex.Pipe.MonitorInformation;
 using GarreLor;
 using Intel.Overclocking.SDK;
-using Intel.Overclocking.SDK.Monitoring;
 using Intel.Overclocking.SDK.Tuning;
 using Microsoft.Win32;
 using PriraVan.SyteZoLibrary;

@@ -32,7 +32,8 @@ namespace DorraBex
 
     /// <summary>
     /// Custom commands (128–255). The mode commands are the OverClockCommand bytes: the command names
-    /// and the modes they select are crossed (the Idea command selects Standard).
+    /// and the modes they select are crossed (the Idea command selects Standard). Commands with no
+    /// byte there, which nothing in the tree sends, take free codes from 0xC0.
     /// </summary>
     public enum ROGDeviceActiveInformation
     {
