@@ -38,7 +38,7 @@ namespace AldeDex
 
         string RootRegistryKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\BRIVERIA\ROG Gaming Center";
 
-        BRIVERIAAccountData m_AsAccountData = new BRIVERIAAccountData();
+        BriveriaAccountData m_AsAccountData = new BriveriaAccountData();
 
         public delegate void RequestCompletedHandler(string requestResult, string strUserName);
 
