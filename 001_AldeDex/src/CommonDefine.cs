@@ -35,10 +35,10 @@ namespace AldeDex.CommonDefine
     /// </summary>
     public static class CommonFunction
     {
-        public static void GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath)
+        public static uint GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath)
             => BriveriaWin32API.Kernel32.GetPrivateProfileString(section, key, def, retVal, size, filePath);
 
-        public static void WritePrivateProfileString(string section, string key, string val, string filePath)
+        public static bool WritePrivateProfileString(string section, string key, string val, string filePath)
             => BriveriaWin32API.Kernel32.WritePrivateProfileString(section, key, val, filePath);
     }
 
