@@ -38,7 +38,7 @@ namespace AldeDex
 
         string RootRegistryKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\BRIVERIA\ROG Gaming Center";
 
-        BriveriaAccountData m_AsAccountData = new BriveriaAccountData();
+        BRIVERIAAccountData m_AsAccountData = new BRIVERIAAccountData();
 
         public delegate void RequestCompletedHandler(string requestResult, string strUserName);
 

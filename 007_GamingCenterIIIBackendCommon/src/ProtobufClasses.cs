@@ -71,23 +71,12 @@ namespace GamingCenterIII.Backend.Common
         public string cus_id;
         public string ticket;
         public string login;
-        public string login_name;
-        public string userImageUrl;
-        public System.Windows.Media.Imaging.BitmapImage userBitmapImage;
 
         public BriveriaAccountData()
-        {
-            Clear();
-        }
-
-        public void Clear()
         {
             cus_id = "";
             ticket = "";
             login = "";
-            login_name = "";
-            userImageUrl = "";
-            userBitmapImage = null;
         }
     }
 

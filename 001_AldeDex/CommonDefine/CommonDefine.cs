@@ -1,4 +1,6 @@
 using System.Text;
+using System.Windows.Media.Imaging;
+using GamingCenterIII.Backend.Common;
 
 namespace AldeDex.CommonDefine
 {
@@ -28,6 +30,27 @@ namespace AldeDex.CommonDefine
         CLOUD_CONFIG_DATA_FAIL,
         CLOUD_CONFIG_NEED_LOGIN,
         CLOUD_CONFIG_QUERY_FAIL
+    }
+
+    /// <summary>
+    /// The signed-in account as the account window keeps it: 007's account data (cus_id) with the
+    /// user's name and picture.
+    /// </summary>
+    public class BRIVERIAAccountData : BriveriaAccountData
+    {
+        public string login_name = "";
+        public string userImageUrl = "";
+        public BitmapImage userBitmapImage;
+
+        public void Clear()
+        {
+            cus_id = "";
+            ticket = "";
+            login = "";
+            login_name = "";
+            userImageUrl = "";
+            userBitmapImage = null;
+        }
     }
 
     /// <summary>
