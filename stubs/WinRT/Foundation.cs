@@ -14,14 +14,11 @@ namespace Windows.Foundation
     public interface IAsyncAction
     {
         AsyncActionCompletedHandler Completed { get; set; }
-        AsyncStatus Status { get; }
-        void GetResults();
     }
 
     public interface IAsyncOperation<TResult>
     {
         AsyncOperationCompletedHandler<TResult> Completed { get; set; }
-        AsyncStatus Status { get; }
         TResult GetResults();
     }
 
@@ -33,7 +30,7 @@ namespace Windows.Foundation
 
         internal AsyncTask(Task<T> task) { this.task = task; }
 
-        public AsyncStatus Status
+        private AsyncStatus Status
         {
             get
             {
@@ -54,8 +51,6 @@ namespace Windows.Foundation
             get { return operationHandler; }
             set { operationHandler = value; task.ContinueWith(t => value(this, Status), TaskContinuationOptions.ExecuteSynchronously); }
         }
-
-        void IAsyncAction.GetResults() { task.GetAwaiter().GetResult(); }
 
         public T GetResults() { return task.GetAwaiter().GetResult(); }
     }
