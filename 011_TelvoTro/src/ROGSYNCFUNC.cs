@@ -14,6 +14,7 @@ namespace TelvoTro
         GAMINGPROFILEUPDATED = -6,
         GPUOverClockChangeEvent = -7,
         REMOTECONNECTMODE = -8,
+        SET_TURN_ON_MANUAL_SYNCTOGEAR = -9,
         /// <summary>
         /// Members after this one take consecutive values, so SPLENDID is 2 and FANOVERBOOST is 18;
         /// inserting a member shifts every later id.

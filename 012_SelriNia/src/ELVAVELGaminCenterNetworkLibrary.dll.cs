@@ -21,6 +21,7 @@ ConnectedClient = 4,
 DisconnectClient = 5,
 ComfirmConnectionRequested = 6,
 StopAdvertisementPublisher = 7,
+_UNABLEINITIALIZATION = 8,
 }
 /// <summary>
 /// Stored as a byte; no member is zero, so a default or zeroed ACKTYPE matches none of these

@@ -171,7 +171,7 @@ namespace TorvoTix
 
             if (rootNode != null)
             {
-                XmlElement AddNode = LoadDoc.CreateElement(MacAddress);
+                XmlElement AddNode = LoadDoc.CreateElement(XmlConvert.EncodeLocalName(MacAddress));
                 rootNode.AppendChild(AddNode);
                 ElementIndex = rootNode.ChildNodes.Count - 1;
 
@@ -234,7 +234,7 @@ namespace TorvoTix
 
                     trustdeviceList[count] = new TrustDevice();
                     trustdeviceList[count].DeviceName = GetAttributeValue("DeviceName");
-                    trustdeviceList[count].DeviceMacAddress = g_SelectedElement.Name;
+                    trustdeviceList[count].DeviceMacAddress = XmlConvert.DecodeName(g_SelectedElement.Name);
                 }
 
                 IsOk = true;

@@ -15,10 +15,8 @@ using PriveTo;
 using PriveTo.MonitorInformation;
 using TelvoTro;
 using TelvoTro.ROGRegistry;
-using TelvoTro.KeyboardRGB;
-using TelvoTro.ROGSystemInformation;
-using TelvoTro.ROGLoadingScreen;
-using TelvoTro.ROGFreeUpMemory;
+using TelvoTro.ELVAVELSystemInformation;
+using TelvoTro.ELVAVELFreeUpMemory;
 using SelriNia;
 using TorvoTix;
 
@@ -282,9 +280,9 @@ namespace ROGGCAndroidService
                 // A negative limiter id is sent to the phone as profile 0, so the phone never
                 // receives a negative GPU profile.
                 if (g_CurrentNVPrefLimiter >= 0)
-                    g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_GPU_PROFILE, DATATYPE.Int, currentvalue));
+                    g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUPERFLIMIT, DATATYPE.INTEGER, currentvalue));
                 else
-                    g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_GPU_PROFILE, DATATYPE.Int, 0));
+                    g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUPERFLIMIT, DATATYPE.INTEGER, 0));
             }
         }
 
@@ -312,7 +310,7 @@ namespace ROGGCAndroidService
                 {
                     DataStatus = DataStatus | 0x1;
                 }
-                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_TURN_ON_ECO, DATATYPE.Int, DataStatus));
+                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.ECOMODE, DATATYPE.INTEGER, DataStatus));
             }
 
             // The turbo gear status is packed into one Int32. The GPU overclock states use 0x03 in
@@ -374,7 +372,7 @@ namespace ROGGCAndroidService
                     }
                 }
 
-                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_TURBO_GEAR_MODE, DATATYPE.Int, DataStatus));
+                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.TURBOGEAR, DATATYPE.INTEGER, DataStatus));
             }
 
             Logger.log_info("End - Status : " + DataStatus.ToString(), this.GetType().Name, MethodBase.GetCurrentMethod().Name);
@@ -467,7 +465,7 @@ namespace ROGGCAndroidService
         /// <summary>
         /// social network type.
         /// </summary>
-        private NETWORKTYPE UseNetworkType = NETWORKTYPE._TCPIP;
+        private NETWORKTYPE UseNetworkType = NETWORKTYPE.LAN;
 
         /// <summary>
         /// Sockethelper show 
@@ -583,7 +581,7 @@ namespace ROGGCAndroidService
         private void P_Exited(object sender, EventArgs e)
         {
             if (DispatcherDelegate != null)
-                Dispatcher.Invoke(DispatcherDelegate, ConnectStatus._KEEPALIVEDECONNECT, false);
+                Dispatcher.Invoke(DispatcherDelegate, ConnectStatus.DisconnectClient, false);
         }
 
         /// <summary>
@@ -676,6 +674,9 @@ namespace ROGGCAndroidService
             }
             #endregion
 
+            // BRIVERIASmartGestureHelper loads the touchpad library that this finds.
+            BRIVERIASmartGestureHelper.BriveriaSGIsExist();
+
             #region "Splendid control"
             // The constructor registers the callback. The local variable itself is not used again.
             SplendidControl _splendidcontrol = new SplendidControl(true, true, GameVisualChangeEvent);
@@ -692,7 +693,7 @@ namespace ROGGCAndroidService
         {
             // MODE_INVALID clears Splendid support. The last valid mode in g_SplendidStatus is
             // left as it was.
-            if (_currSplendidMode == ESplendidMode.MODE_INVALID)
+            if (_currSplendidMode == ESplendidMode.RESET_COLOR)
             { 
                 ValraRenNetworkHelper.g_IsSplendidSupportMode = false;
             }
@@ -743,16 +744,16 @@ namespace ROGGCAndroidService
                             // This sleep blocks the UI thread for 500 ms before the touchpad state
                             // is read.
                             Thread.Sleep(500);
-                            TouchPadControl _touchpadcontrol = new TouchPadControl();
-                            if (_touchpadcontrol.IsInitization)
+                            BRIVERIASmartGestureHelper _touchpadcontrol = new BRIVERIASmartGestureHelper();
+                            if (_touchpadcontrol.IsInitizated)
                             {
                                 Int32 _TouchPadStatus = 0;
                                 // The sync value is inverted relative to the name: 1 means the
                                 // touchpad is off, and 0 means on or unknown.
-                                if (_touchpadcontrol.AsusTPStatusRead() == TOUCHPAD_STATUS.TurnOff)
+                                if (_touchpadcontrol.BriveriaTPStatusRead() == TOUCHPAD_STATUS.BRIVERIA_TP_STATUS_OFF)
                                     _TouchPadStatus = 1;
-                                _touchpadcontrol.Uninitization();
-                                g_ValraRenHelper.SyncROGFunc(ROGSYNCFUNC.SET_TOUCH_ON_OFF_XML, new IntPtr(_TouchPadStatus));
+                                _touchpadcontrol.ReleaseBriveriaTPLibrary();
+                                g_ValraRenHelper.SyncROGFunc(ROGSYNCFUNC.DISABLETOUCHPAD, new IntPtr(_TouchPadStatus));
                             }
                         }
                     }
@@ -769,7 +770,7 @@ namespace ROGGCAndroidService
                         // A wParam of UInt32.MaxValue reports that no Splendid mode is valid. Any
                         // other value is cast straight to ESplendidMode.
                         if (wParam == (IntPtr)UInt32.MaxValue)
-                            g_ValraRenHelper.SplendidChangeEvent(AppList.UWPGameVisual, ESplendidMode.MODE_INVALID, false);
+                            g_ValraRenHelper.SplendidChangeEvent(AppList.UWPGameVisual, ESplendidMode.RESET_COLOR, false);
                         else
                             g_ValraRenHelper.SplendidChangeEvent(AppList.UWPGameVisual, (ESplendidMode)(Int32)wParam, true);
                     }
@@ -804,14 +805,14 @@ namespace ROGGCAndroidService
                         if ((g_ValraRenHelper != null) && !IsSupportHCotnrolWindow)
                         {
                             Thread.Sleep(500);
-                            TouchPadControl _touchpadcontrol = new TouchPadControl();
-                            if (_touchpadcontrol.IsInitization)
+                            BRIVERIASmartGestureHelper _touchpadcontrol = new BRIVERIASmartGestureHelper();
+                            if (_touchpadcontrol.IsInitizated)
                             {
                                 Int32 _TouchPadStatus = 0;
-                                if (_touchpadcontrol.AsusTPStatusRead() == TOUCHPAD_STATUS.TurnOff)
+                                if (_touchpadcontrol.BriveriaTPStatusRead() == TOUCHPAD_STATUS.BRIVERIA_TP_STATUS_OFF)
                                     _TouchPadStatus = 1;
-                                _touchpadcontrol.Uninitization();
-                                g_ValraRenHelper.SyncROGFunc(ROGSYNCFUNC.SET_TOUCH_ON_OFF_XML, new IntPtr(_TouchPadStatus));
+                                _touchpadcontrol.ReleaseBriveriaTPLibrary();
+                                g_ValraRenHelper.SyncROGFunc(ROGSYNCFUNC.DISABLETOUCHPAD, new IntPtr(_TouchPadStatus));
                             }
                         }
                     }
@@ -862,31 +863,31 @@ namespace ROGGCAndroidService
                 {
                     ROGSYNCFUNC _asyncfunc = (ROGSYNCFUNC)(Int32)wParam;
 
-                    if (_asyncfunc == ROGSYNCFUNC.REFLUSH_MONITORINFORMATION_CONTENT)
+                    if (_asyncfunc == ROGSYNCFUNC.REGISTRYCHANGEEVENT)
                     {
                         RelayCommandNotifyHelper.NotifyChange();
                     }
-                    else if (_asyncfunc == ROGSYNCFUNC.CLOSE_SERVICE_PROCESS)
+                    else if (_asyncfunc == ROGSYNCFUNC.CONTROLANDROIDSERVICE)
                     {
                         // Set first so that the later keepalive disconnect does not push status 1
                         // to the desktop UI.
                         IsCloseByDesktopUI = true;
                         if (g_ValraRenHelper != null)
-                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_CLOSE, DATATYPE.Null, null));
+                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.DISCONNECTED, DATATYPE.WITHOUTDATA, null));
                         else
                             Close();
                     }
-                    else if (_asyncfunc == ROGSYNCFUNC.DECONNECT_CONNECTION)
+                    else if (_asyncfunc == ROGSYNCFUNC.TRUSTDEIVCEMANAGER)
                     {
                         if (g_ROGSocketHelper != null)
                         {
                             g_ROGSocketHelper.SetConnectionRequest(((Int32)lParam), false);
                         }
                     }
-                    else if (_asyncfunc == ROGSYNCFUNC.SET_TURN_ON_MANUAL_OC)
+                    else if (_asyncfunc == ROGSYNCFUNC.GPUOverClockChangeEvent)
                     {
                         if (g_ValraRenHelper != null)
-                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.TURBO_GEAR_CHANGE, DATATYPE.String, "Change"));
+                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUOVERCLOCKCHANGEEVENT, DATATYPE.STRING, "Change"));
                     }
                     else if (_asyncfunc == ROGSYNCFUNC.SET_TURN_ON_MANUAL_SYNCTOGEAR)
                     {
@@ -906,10 +907,10 @@ namespace ROGGCAndroidService
                                 _manualpair[0] = _manualpair[0] / 1000;
                             if (_manualpair[1] != 0)
                                 _manualpair[1] = _manualpair[1] / 1000;
-                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_MANUAL_OC, DATATYPE.Array, _manualpair));
+                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUOVERCLOCK, DATATYPE.INTEGERARRAY, _manualpair));
                         }
                     }
-                    else if (_asyncfunc == ROGSYNCFUNC.RESOCKET_TO_DEVICE)
+                    else if (_asyncfunc == ROGSYNCFUNC.REMOTECONNECTMODE)
                     {
                         if (g_ValraRenHelper != null)
                         {
@@ -937,7 +938,7 @@ namespace ROGGCAndroidService
                             g_ROGSocketHelper = new ROGSocketHelper();
 
                             g_ROGSocketHelper.Start(UseNetworkType, DispatcherDelegate);
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, (Int32)2);
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, (Int32)2);
                         }
                     }
                     else
@@ -962,7 +963,7 @@ namespace ROGGCAndroidService
                         // suppresses the disconnect status update.
                         IsCloseByDesktopUI = true;
                         if (g_ValraRenHelper != null)
-                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_CLOSE, DATATYPE.Null, null));
+                            g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.DISCONNECTED, DATATYPE.WITHOUTDATA, null));
                     }
                 }
             }
@@ -987,7 +988,7 @@ namespace ROGGCAndroidService
             // not at key press time.
             FanOverboostHotKeyEventTimer.Stop();
             if (g_ValraRenHelper != null)
-                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.SET_FANOVERBOOST, DATATYPE.Int, ROGRegSetting.FanOverBoostFullStatus));
+                g_ValraRenHelper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.FANOVERBOOST, DATATYPE.INTEGER, ROGRegSetting.FanOverBoostFullStatus));
         }
         
         /// <summary>
@@ -1012,10 +1013,10 @@ namespace ROGGCAndroidService
             String ReportString = connectstatus.ToString() + " - ";
             switch (connectstatus)
             {
-                case ConnectStatus._SENDING:
+                case ConnectStatus.ConnectionRequestedResult:
                     ROGRegSetting.ConnectStatus = 2;
                     break;
-                case ConnectStatus._BEGINREQUESTDATA:
+                case ConnectStatus.ComfirmConnectionRequested:
                     ReportString = ReportString + "Request Device Name - " + g_ROGSocketHelper.DeviceName;
                     ReportString = ReportString + " - Request Device id - " + g_ROGSocketHelper.DeviceMacAddress;
                     ROGRegSetting.MacAddress = g_ROGSocketHelper.DeviceMacAddress;
@@ -1027,7 +1028,7 @@ namespace ROGGCAndroidService
                     if (_isAllowConnection)
                     {
                         // Allowed devices go on to version verification in the desktop app.
-                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.VERIFY_VERSION_RIGHT, 0);
+                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTREQUEST, 0);
                     }
                     else
                     {
@@ -1040,19 +1041,19 @@ namespace ROGGCAndroidService
                 // Initialization failure reports status 1 and closes the service.
                 case ConnectStatus._UNABLEINITIALIZATION:
                     ROGRegSetting.ConnectStatus = 1;
-                    InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, ((Int32)1));
+                    InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
                     Close();
                     break;
 
-                case ConnectStatus._DOINGCONNECTING:
+                case ConnectStatus.ConnectedStatusChange:
                     break;
 
-                case ConnectStatus._ASYNCSTATUS:
+                case ConnectStatus.ListenerClientConnecting:
                     Windows.Foundation.AsyncStatus _asyncstatus = (Windows.Foundation.AsyncStatus)connectresult;
                     ReportString += _asyncstatus.ToString();
                     break;
 
-                case ConnectStatus._SUCCESSCONNECTED:
+                case ConnectStatus.ConnectedClient:
                     Windows.Networking.Sockets.StreamSocket g_TCPSocket = connectresult as Windows.Networking.Sockets.StreamSocket;
                     /*
                     * init ROG Gaming Center preferences.
@@ -1086,7 +1087,7 @@ namespace ROGGCAndroidService
                         if (g_ROGSocketHelper.IsTrustDevice)
                         {
                             ROGRegSetting.ConnectStatus = 4;
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, (Int32)4);
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, (Int32)4);
 
                             if (!g_ROGSocketHelper.IsExistDevice)
                                 g_ROGSocketHelper.SaveTheDeviceAsTrustDevice();
@@ -1094,7 +1095,7 @@ namespace ROGGCAndroidService
                         else
                         {
                             ROGRegSetting.ConnectStatus = 3;
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, ((Int32)3));
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)3));
                         }
                         ReportString += "Initialization ValraRenNeworkHelper is successful.";
                         ReportString += " - Is TrustDeivce : " + g_ROGSocketHelper.IsTrustDevice.ToString();
@@ -1104,24 +1105,24 @@ namespace ROGGCAndroidService
                         // No StreamSocket was provided, so status 1 is reported and the service
                         // closes.
                         ROGRegSetting.ConnectStatus = 1;
-                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, ((Int32)1));
+                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
                         Close();
                         ReportString += "Initialization ValraRenNeworkHelper is fail.";
                     }
 
                     break;
                
-                case ConnectStatus._KEEPALIVEDECONNECT:
+                case ConnectStatus.DisconnectClient:
                     // The desktop UI is told about status 1 only when the close did not start from
                     // it.
                     ROGRegSetting.ConnectStatus = 1;
                     if (!IsCloseByDesktopUI)
-                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.UPDATE_VERSION_UI, ((Int32)1));
+                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
                     Close();
                     Logger.log_info(ReportString + " Close Andriod Service ", this.GetType().Name, MethodBase.GetCurrentMethod().Name);
                     break;
 
-                case ConnectStatus._SHOWCONNECTDEVICE:
+                case ConnectStatus.AdvertisementPublisherStatusChange:
                     break;
 
                
