@@ -1,0 +1,238 @@
+// 015 ROGGCAndroidService's bridge (WPF aside): the socket façade over 012's loopback listener with
+// the trust list, and the protocol engine on a connected socket. Nothing leaves 127.0.0.0/8.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Pipes;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using PriveTo.MonitorInformation;
+using SelriNia;
+using TorvoTix;
+using TorvoTix.ELVAVELMachineInformationXMLHelper;
+using Windows.Networking;
+using Windows.Networking.Sockets;
+using Xunit;
+
+public class ROGGCAndroidServiceTests
+{
+    static Tuple<ConnectStatus, object> Next(BlockingCollection<Tuple<ConnectStatus, object>> events, ConnectStatus status)
+    {
+        Tuple<ConnectStatus, object> item;
+        while (events.TryTake(out item, 10000))
+            if (item.Item1 == status)
+                return item;
+        throw new TimeoutException(status.ToString());
+    }
+
+    [Fact]
+    public void PhoneConfirmedThenSavedIsReportedTrusted()
+    {
+        TorvoTixTests.SetBios("SystemProductName", "BRIDGEPHONE1");
+        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_BRIDGEPHONE1.xml"));
+        var events = new BlockingCollection<Tuple<ConnectStatus, object>>();
+        var helper = new ROGSocketHelper();
+        using (var phone = new TcpClient())
+        {
+            try
+            {
+                helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
+                // Start() looks for a loopback adapter that reports Up, which Mono's does not; the
+                // listener is then started on the address Start would have found.
+                var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
+                loopback.StartListener(new List<string> { "127.0.0.1" });
+                Next(events, ConnectStatus.ConnectionRequestedResult);
+
+                phone.Connect(IPAddress.Loopback, 5555);
+                Assert.Equal(true, Next(events, ConnectStatus.ComfirmConnectionRequested).Item2);
+                Assert.Equal("127.0.0.1", helper.DeviceMacAddress);
+
+                helper.SetConnectionRequest(ROGSocketHelper.CONNECTED_STATUS, false);
+                var socket = (StreamSocket)Next(events, ConnectStatus.ConnectedClient).Item2;
+                Assert.Equal(((IPEndPoint)phone.Client.LocalEndPoint).Port.ToString(), socket.Information.RemotePort);
+                Assert.False(helper.IsTrustDevice);
+
+                helper.SaveTheDeviceAsTrustDevice();
+                Assert.True(helper.IsExistDevice);
+                Assert.True(helper.IsTrustDevice);
+            }
+            finally
+            {
+                helper.Stop();
+            }
+        }
+    }
+
+    [Fact]
+    public void RefusedPhoneIsDroppedAndNotTrusted()
+    {
+        TorvoTixTests.SetBios("SystemProductName", "BRIDGEPHONE2");
+        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_BRIDGEPHONE2.xml"));
+        var events = new BlockingCollection<Tuple<ConnectStatus, object>>();
+        var helper = new ROGSocketHelper();
+        using (var phone = new TcpClient())
+        {
+            try
+            {
+                helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
+                var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
+                loopback.StartListener(new List<string> { "127.0.0.1" });
+                Next(events, ConnectStatus.ConnectionRequestedResult);
+                phone.Connect(IPAddress.Loopback, 5555);
+                Next(events, ConnectStatus.ComfirmConnectionRequested);
+
+                helper.SetConnectionRequest(2, true);
+                Assert.Equal(false, Next(events, ConnectStatus.ConnectionRequestedResult).Item2);
+                Assert.Equal(0, phone.GetStream().Read(new byte[1], 0, 1));
+                Assert.False(helper.IsTrustDevice);
+            }
+            finally
+            {
+                helper.Stop();
+            }
+        }
+    }
+
+    // The engine's end is a StreamSocket, the phone's a plain TCP connection.
+    static ValraRenNetworkHelper Connect(TcpListener phoneListener, out TcpClient phone, BlockingCollection<ConnectStatus> events)
+    {
+        var socket = new StreamSocket();
+        var connected = new TaskCompletionSource<bool>();
+        socket.ConnectAsync(new HostName("127.0.0.1"), ((IPEndPoint)phoneListener.LocalEndpoint).Port.ToString()).Completed = (info, status) => connected.SetResult(true);
+        phone = phoneListener.AcceptTcpClient();
+        connected.Task.Wait(10000);
+        var helper = new ValraRenNetworkHelper(new SyteZoByAsyncNamedPipe(), socket);
+        helper.ConnectionStatusEvent += (status, result) => events.Add(status);
+        return helper;
+    }
+
+    static ROGPackage ReadPackage(Stream stream, out byte[] payload)
+    {
+        byte[] header = ReadExactly(stream, (int)ROGPackage.PackageFieldSize);
+        var package = new ROGPackage();
+        Assert.True(package.Deserialize(ref header));
+        payload = ReadExactly(stream, package.Length);
+        return package;
+    }
+
+    static byte[] ReadExactly(Stream stream, int count)
+    {
+        byte[] buffer = new byte[count];
+        for (int offset = 0, read; offset < count; offset += read)
+            Assert.NotEqual(0, read = stream.Read(buffer, offset, count - offset));
+        return buffer;
+    }
+
+    [Fact]
+    public void CommandsReachThePhoneAsTheirPackageAndPayload()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        TcpClient phone;
+        var helper = Connect(listener, out phone, new BlockingCollection<ConnectStatus>());
+        try
+        {
+            byte[] payload;
+            helper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.TURBOGEAR, DATATYPE.INTEGER, 0x01020302));
+            ROGPackage package = ReadPackage(phone.GetStream(), out payload);
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.TURBOGEAR, package.Command);
+            Assert.Equal(DATATYPE.INTEGER, package.DataType);
+            Assert.Equal(0x01020302, BitConverter.ToInt32(payload, 0));
+
+            helper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUOVERCLOCK, DATATYPE.INTEGERARRAY, new[] { 150, -50 }));
+            package = ReadPackage(phone.GetStream(), out payload);
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.GPUOVERCLOCK, package.Command);
+            Assert.Equal(8, package.Length);
+            Assert.Equal(-50, BitConverter.ToInt32(payload, 4));
+
+            helper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.GPUOVERCLOCKCHANGEEVENT, DATATYPE.STRING, "Change"));
+            package = ReadPackage(phone.GetStream(), out payload);
+            Assert.Equal("Change", System.Text.Encoding.Unicode.GetString(payload));
+
+            helper.SendRequestCommand(new ROGNetworkCommand(ROG_GAMING_CENTER_COMMAND.DISCONNECTED, DATATYPE.WITHOUTDATA, null));
+            package = ReadPackage(phone.GetStream(), out payload);
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.DISCONNECTED, package.Command);
+            Assert.Equal(0, package.Length);
+        }
+        finally
+        {
+            helper.Stop();
+            phone.Close();
+            listener.Stop();
+        }
+    }
+
+    // The service's monitor pipe, answering one CPU and then one GPU request.
+    static Task ServeMonitor(int cpuClock, int gpuClock)
+    {
+        return Task.Run(() =>
+        {
+            foreach (int clock in new[] { cpuClock, gpuClock })
+                using (var pipe = new NamedPipeServerStream("ValraRenPipeAsync", PipeDirection.InOut))
+                {
+                    pipe.WaitForConnection();
+                    byte[] request = new byte[5];
+                    pipe.Read(request, 0, 5);
+                    var reply = new MemoryStream();
+                    reply.WriteByte(0x0A);
+                    reply.WriteByte(request[1]);
+                    var unit = new MonitorCoreInformation(1);
+                    unit.ProcessorFrequency[0].Current = clock;
+                    unit.Temp[0] = 61;
+                    MonitorCoreInformation.WriteToStream(ref unit, reply);
+                    reply.SetLength(1024);
+                    pipe.Write(reply.ToArray(), 0, 1024);
+                }
+        });
+    }
+
+    [Fact]
+    public void PhoneRequestsAreAnsweredAndItsDisconnectReported()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        TcpClient phone;
+        var events = new BlockingCollection<ConnectStatus>();
+        var helper = Connect(listener, out phone, events);
+        try
+        {
+            Task monitor = ServeMonitor(2600, 1400);
+            byte[] request, payload;
+            new ROGPackage { Command = ROG_GAMING_CENTER_COMMAND.MONITOR, ReplyCommand = ROG_GAMING_CENTER_COMMAND.UNKNOW, AckType = ACKTYPE.UNKNOW }.Serialize(out request);
+            phone.GetStream().Write(request, 0, request.Length);
+
+            ROGPackage reply = ReadPackage(phone.GetStream(), out payload);
+            Assert.True(monitor.Wait(10000));
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.ACK, reply.Command);
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.MONITOR, reply.ReplyCommand);
+            Assert.Equal(ACKTYPE.SUCCESS, reply.AckType);
+            Assert.Equal(DATATYPE.XMLDATA, reply.DataType);
+            var information = new ELVAVELMachineInformation(payload);
+            Assert.True(information.SelectSection("CPU", null, false));
+            Assert.Equal("2600", information.Clock);
+            Assert.Equal("61", information.Tempture);
+            Assert.True(information.SelectSection("GPU", null, false));
+            Assert.Equal("1400", information.Clock);
+
+            Assert.False(helper.IsInitialization);
+            new ROGPackage { Command = ROG_GAMING_CENTER_COMMAND.INITIALIZATION_FINISH }.Serialize(out request);
+            phone.GetStream().Write(request, 0, request.Length);
+            Assert.Equal(ACKTYPE.SUCCESS, ReadPackage(phone.GetStream(), out payload).AckType);
+            Assert.True(helper.IsInitialization);
+
+            phone.Close();
+            ConnectStatus status;
+            Assert.True(events.TryTake(out status, 10000));
+            Assert.Equal(ConnectStatus.DisconnectClient, status);
+            Assert.False(helper.IsInitialization);
+        }
+        finally
+        {
+            helper.Stop();
+            listener.Stop();
+        }
+    }
+}
