@@ -1,3 +1,4 @@
+using BriveriaWin32API.MSIControlLibrary;
 using Microsoft.Win32;
 using PriveTo;
 using System;
@@ -23,13 +24,13 @@ namespace TelvoTro.ROGRegistry
     /// </summary>
     public static class ROGRegSetting
     {
-        public static readonly string DEFAULT_VOLATILE_REGISTRY_INFORMATION = @"SOFTWARE\ASUS\ELVAVEL Gaming Center\Volatile";
+        public static readonly string DEFAULT_VOLATILE_REGISTRY_INFORMATION = RelayCommandHelper.DEFAULT_COMMON_REGISTRY_INFORMATION + @"\Volatile";
         public static readonly string DEFAULT_XMP_REGISTRY_INFORMATION = RelayCommandHelper.DEFAULT_COMMON_REGISTRY_INFORMATION + @"\XMPProfile";
         /// <summary>
         /// The installer's volatile key (005 Installer1.g_strSetupFlag, 32-bit view): it exists
         /// while an install runs, and Status 1 lets the installer go on.
         /// </summary>
-        public static readonly string DEFAULT_INSTALLER_REGISTRY_INFORMATION = @"SOFTWARE\BRIVERIA\ROG Gaming Center\Installer";
+        public static readonly string DEFAULT_INSTALLER_REGISTRY_INFORMATION = MSIControlHelper.SETUP_FLAG_KEY;
 
         private static object GetValue(string keyName, string name, object defaultValue, RegistryView view = RegistryView.Registry64)
         {
