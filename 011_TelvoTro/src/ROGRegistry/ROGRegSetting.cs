@@ -20,7 +20,7 @@ namespace TelvoTro.ROGRegistry
 
     /// <summary>
     /// The service's settings in HKLM (64-bit view), beside the values RelayCommandHelper keeps.
-    /// The reboot flag and the GPU Tweak OC status live in a volatile key, so a restart clears them.
+    /// The reboot flag and the GPU OC status live in a volatile key, so a restart clears them.
     /// </summary>
     public static class ROGRegSetting
     {
