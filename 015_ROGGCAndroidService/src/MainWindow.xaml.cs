@@ -691,7 +691,7 @@ namespace ROGGCAndroidService
         /// <param name="IsSupportMode">IsSupportMode value</param>
         private static void GameVisualChangeEvent(UInt64 SupportAppList, ESplendidMode _currSplendidMode, Boolean IsSupportMode)
         {
-            // MODE_INVALID clears Splendid support. The last valid mode in g_SplendidStatus is
+            // RESET_COLOR clears Splendid support. The last valid mode in g_SplendidStatus is
             // left as it was.
             if (_currSplendidMode == ESplendidMode.RESET_COLOR)
             { 
