@@ -77,13 +77,11 @@ namespace Intel.Overclocking.SDK.Tuning
 
     class TuningLibrary : ITuningLibrary
     {
-        int tuningDelay;
-
         public void Initialize() { }
 
         public List<ClientTuningControl> GetAvailableControls() => OverclockingMachine.Controls.ToList();
 
-        public void SetTuningDelay(int delay) => tuningDelay = delay;
+        public void SetTuningDelay(int delay) { }
 
         public ClientTuningControl GetControl(uint id) => OverclockingMachine.Controls.FirstOrDefault(c => c.Id == id);
 
