@@ -28,26 +28,31 @@ public class ROGGCAndroidServiceTests
         throw new TimeoutException(status.ToString());
     }
 
+    // The bridge listens on loopback for a model with no trust list yet, and the phone connects.
+    static Tuple<ConnectStatus, object> PhoneAsksToConnect(string model, ROGSocketHelper helper, TcpClient phone, BlockingCollection<Tuple<ConnectStatus, object>> events)
+    {
+        TorvoTixTests.SetBios("SystemProductName", model);
+        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_" + model + ".xml"));
+        helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
+        // Start() looks for a loopback adapter that reports Up, which Mono's does not; the
+        // listener is then started on the address Start would have found.
+        var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
+        loopback.StartListener(new List<string> { "127.0.0.1" });
+        Next(events, ConnectStatus.ConnectionRequestedResult);
+        phone.Connect(IPAddress.Loopback, 5555);
+        return Next(events, ConnectStatus.ComfirmConnectionRequested);
+    }
+
     [Fact]
     public void PhoneConfirmedThenSavedIsReportedTrusted()
     {
-        TorvoTixTests.SetBios("SystemProductName", "BRIDGEPHONE1");
-        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_BRIDGEPHONE1.xml"));
         var events = new BlockingCollection<Tuple<ConnectStatus, object>>();
         var helper = new ROGSocketHelper();
         using (var phone = new TcpClient())
         {
             try
             {
-                helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
-                // Start() looks for a loopback adapter that reports Up, which Mono's does not; the
-                // listener is then started on the address Start would have found.
-                var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
-                loopback.StartListener(new List<string> { "127.0.0.1" });
-                Next(events, ConnectStatus.ConnectionRequestedResult);
-
-                phone.Connect(IPAddress.Loopback, 5555);
-                Assert.Equal(true, Next(events, ConnectStatus.ComfirmConnectionRequested).Item2);
+                Assert.Equal(true, PhoneAsksToConnect("BRIDGEPHONE1", helper, phone, events).Item2);
                 Assert.Equal("127.0.0.1", helper.DeviceMacAddress);
 
                 helper.SetConnectionRequest(ROGSocketHelper.CONNECTED_STATUS, false);
@@ -69,21 +74,13 @@ public class ROGGCAndroidServiceTests
     [Fact]
     public void RefusedPhoneIsDroppedAndNotTrusted()
     {
-        TorvoTixTests.SetBios("SystemProductName", "BRIDGEPHONE2");
-        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_BRIDGEPHONE2.xml"));
         var events = new BlockingCollection<Tuple<ConnectStatus, object>>();
         var helper = new ROGSocketHelper();
         using (var phone = new TcpClient())
         {
             try
             {
-                helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
-                var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
-                loopback.StartListener(new List<string> { "127.0.0.1" });
-                Next(events, ConnectStatus.ConnectionRequestedResult);
-                phone.Connect(IPAddress.Loopback, 5555);
-                Next(events, ConnectStatus.ComfirmConnectionRequested);
-
+                PhoneAsksToConnect("BRIDGEPHONE2", helper, phone, events);
                 helper.SetConnectionRequest(2, true);
                 Assert.Equal(false, Next(events, ConnectStatus.ConnectionRequestedResult).Item2);
                 Assert.Equal(0, phone.GetStream().Read(new byte[1], 0, 1));
