@@ -73,7 +73,8 @@ public class DorraBexTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    // The model's table: CPU tuning, four modes, ActivitCore1 = 40 + mode.
+    // The model's table: CPU tuning, four modes, ActivitCore1 = 40 + mode, memory voltage 0 for
+    // Extreme and 1 for the others.
     void SaveTable()
     {
         var table = new ROGTurboGearConfiguration(dir, Model);
@@ -84,6 +85,7 @@ public class DorraBexTests : IDisposable
         {
             table.SelectedOverClockMode(mode);
             table.ActivitCore1 = (40 + mode).ToString();
+            table.MemoryVoltageByATK = mode == 3 ? 0 : 1;
         }
         table.SaveConfigureFileWithEncrypt(Model);
     }
@@ -143,13 +145,19 @@ public class DorraBexTests : IDisposable
     public void ModeCommandsTuneTheModesTableValuesAndKeepTheMode()
     {
         StartWithTuning();
-        var commands = new[] { (0xA1, 1), (0xA2, 2), (0xA3, 3), (0xA4, 4), (0xB2, 2) };
+        var atk = new BriveriaWin32API.ATKLib();
+        atk.InitializeATKACPIdevice();
+        var commands = new[] { (0xA1, 1), (0xA2, 2), (0xA3, 3), (0xA4, 4), (0xB3, 3), (0xB1, 1), (0xB2, 2) };
         foreach (var (command, mode) in commands)
         {
             service.Command(command);
             Assert.Equal(40 + mode, Control(ActivitCore1).ActiveValue);
             Assert.Equal(mode, ROGRegSetting.GetTurboGearMode());
             Assert.Equal(mode, RelayCommandHelper.RealTurboGearMode);
+            // The ATK memory voltage follows the table.
+            uint memoryVoltage = 9;
+            Assert.True(atk.One_WMIMethod_INT(BriveriaWin32API.ATKLib.STSD, 0x00120073, ref memoryVoltage));
+            Assert.Equal(mode == 3 ? 0u : 1u, memoryVoltage);
         }
 
         // The quiet command restores the defaults (the Standard values) and keeps the mode before.
@@ -253,6 +261,14 @@ public class DorraBexTests : IDisposable
         Assert.Equal(1500, gpuInfo.ProcessorFrequency[0].Current);
         Assert.Equal(6000, gpuInfo.MemoryFrequency[0].Current);
         Assert.Equal(55, gpuInfo.Temp[0]);
+        server.Close();
+
+        // With no GPU reading, a GPU request after a CPU request carries only its own header.
+        GPUCPlusClass.DisplayVendor = 0;
+        server = new PipeServer { g_SyteZoClass = new IntelMonitorClass() };
+        server.g_SyteZoClass.InitialMonitorHelper();
+        server.MonitorReply(0x11);
+        Assert.Equal(new byte[] { 0x0A, 0x21 }, server.MonitorReply(0x21));
         server.Close();
     }
 

@@ -384,9 +384,9 @@ namespace PriraVan
                         dwRetVal = 0;
                         if (atkLib.One_WMIMethod_INT(ATKLib.STSD, ATK_MEMORY_VOLTAGE_CONTROL_COMMAND, ref dwRetVal))
                         {
-                            // A 0 or 1 masked with 0x00010000 always gives 0, so the write happens
-                            // whenever the firmware reads back anything other than 0.
-                            int MemoryVoltageWithSuccessFlag = 0x00010000 & MemoryVoltageByATK[SelectdMode];
+                            // The device reads the value back joined to the 0x00010000 success flag;
+                            // any other reading means the table's value is written.
+                            int MemoryVoltageWithSuccessFlag = 0x00010000 | MemoryVoltageByATK[SelectdMode];
                             Logger.log_info(String.Format("Get Memory Voltage By ATK : Result : {0}  MemoryVoltageWithSuccessFlag : {1} ", dwRetVal, MemoryVoltageWithSuccessFlag), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
                             if (dwRetVal != MemoryVoltageWithSuccessFlag)
                             {

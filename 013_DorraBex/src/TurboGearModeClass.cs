@@ -30,7 +30,8 @@ namespace DorraBex
         }
 
         /// <summary>
-        /// Reads the power source, and keeps Standard when the kept mode is one this model lacks.
+        /// Reads the power source, and keeps Standard when the kept mode is one this model lacks,
+        /// once the mode count is known.
         /// </summary>
         public void CheckStatus()
         {
@@ -39,7 +40,7 @@ namespace DorraBex
             bool IsSupported = (Mode == TurboGearMode.Standard)
                 || ((Mode == TurboGearMode.Optimized || Mode == TurboGearMode.Extreme) && ModeCount >= 3)
                 || (Mode == TurboGearMode.Manual && (ModeCount == 2 || ModeCount == 4));
-            if (!IsSupported)
+            if (!IsSupported && ModeCount > 0)
             {
                 KeepMode = TurboGearMode.Standard;
             }

@@ -46,7 +46,8 @@ namespace DorraBex.Pipe.MonitorInformation
         /// <summary>
         /// Reply: 0x0A, the type byte, then the serialized status. Bit 0x02 selects full
         /// information; bit 0x20 selects GPU status instead of CPU. When no monitor exists, nothing
-        /// is written after the header. The stream is reused across calls.
+        /// is written after the header. The stream is reused across calls and emptied first, so
+        /// the reply holds only what this call wrote.
         /// </summary>
         protected byte[] GetMonitorInformation(byte InformationType)
         {
@@ -59,7 +60,7 @@ namespace DorraBex.Pipe.MonitorInformation
                 writestream = new MemoryStream();
 
             MonitorCoreInformation monitorInformation = null;
-            writestream.Position = 0x0;
+            writestream.SetLength(0x0);
             writestream.WriteByte(0x0A);
             writestream.WriteByte(InformationType);
 
