@@ -8,6 +8,7 @@ using System.IO.Pipes;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using PriveTo.MonitorInformation;
 using SelriNia;
@@ -28,16 +29,33 @@ public class ROGGCAndroidServiceTests
         throw new TimeoutException(status.ToString());
     }
 
+    // InfrastructureSocket.Start looks for a loopback adapter that reports Up, which Mono's does
+    // not; this one listens on the address Start would have found.
+    class LoopbackSocket : InfrastructureSocket
+    {
+        public override void Start() { StartListener(new List<string> { "127.0.0.1" }); }
+    }
+
     // The bridge listens on loopback for a model with no trust list yet, and the phone connects.
     static Tuple<ConnectStatus, object> PhoneAsksToConnect(string model, ROGSocketHelper helper, TcpClient phone, BlockingCollection<Tuple<ConnectStatus, object>> events)
     {
         TorvoTixTests.SetBios("SystemProductName", model);
         File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_" + model + ".xml"));
+        // Without a context the events come in the order raised, as the window's dispatcher keeps
+        // them; xunit's context posts them to the thread pool.
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
         helper.Start(NETWORKTYPE.WIFIDIRECT, (status, result) => events.Add(Tuple.Create(status, result)));
-        // Start() looks for a loopback adapter that reports Up, which Mono's does not; the
-        // listener is then started on the address Start would have found.
-        var loopback = (InfrastructureSocket)typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
-        loopback.StartListener(new List<string> { "127.0.0.1" });
+        SynchronizationContext.SetSynchronizationContext(context);
+        var loopback = new LoopbackSocket();
+        loopback.ConnectionStatusEvent += (ConnecteionStatusDelegate)Delegate.CreateDelegate(typeof(ConnecteionStatusDelegate), helper, typeof(ROGSocketHelper).GetMethod("Socket_ConnectionStatusEvent", BindingFlags.NonPublic | BindingFlags.Instance));
+        typeof(ROGSocketHelper).GetField("g_Socket", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(helper, loopback);
+        loopback.Start();
+        return PhoneConnects(phone, events);
+    }
+
+    static Tuple<ConnectStatus, object> PhoneConnects(TcpClient phone, BlockingCollection<Tuple<ConnectStatus, object>> events)
+    {
         Next(events, ConnectStatus.ConnectionRequestedResult);
         phone.Connect(IPAddress.Loopback, 5555);
         return Next(events, ConnectStatus.ComfirmConnectionRequested);
@@ -72,19 +90,29 @@ public class ROGGCAndroidServiceTests
     }
 
     [Fact]
-    public void RefusedPhoneIsDroppedAndNotTrusted()
+    public void RefusedPhoneIsDroppedAndTheBridgeTakesTheNextPhone()
     {
         var events = new BlockingCollection<Tuple<ConnectStatus, object>>();
         var helper = new ROGSocketHelper();
         using (var phone = new TcpClient())
+        using (var nextPhone = new TcpClient())
         {
             try
             {
                 PhoneAsksToConnect("BRIDGEPHONE2", helper, phone, events);
-                helper.SetConnectionRequest(2, true);
+                // The listener stops at the phone it hands over; then the desktop UI refuses it, as
+                // MainWindow hands the answer on.
+                Next(events, ConnectStatus.StopAdvertisementPublisher);
+                helper.SetConnectionRequest(2, false);
                 Assert.Equal(false, Next(events, ConnectStatus.ConnectionRequestedResult).Item2);
                 Assert.Equal(0, phone.GetStream().Read(new byte[1], 0, 1));
                 Assert.False(helper.IsTrustDevice);
+
+                // The bridge listens again: the next phone is asked about and confirmed.
+                Assert.Equal(true, PhoneConnects(nextPhone, events).Item2);
+                helper.SetConnectionRequest(ROGSocketHelper.CONNECTED_STATUS, false);
+                var socket = (StreamSocket)Next(events, ConnectStatus.ConnectedClient).Item2;
+                Assert.Equal(((IPEndPoint)nextPhone.Client.LocalEndPoint).Port.ToString(), socket.Information.RemotePort);
             }
             finally
             {

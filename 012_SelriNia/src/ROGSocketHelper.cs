@@ -127,8 +127,8 @@ namespace SelriNia
 
         /// <summary>
         /// CONNECTED_STATUS accepts the phone, CONNECTED_TRUST_STATUS accepts it as a trusted
-        /// device; any other result refuses or drops it, and IsListenAgain then waits for the
-        /// next phone.
+        /// device; any other result refuses or drops it, and the transport, which stopped at
+        /// that phone, then waits for the next one whatever IsListenAgain says.
         /// </summary>
         public void SetConnectionRequest(Int32 RequestResult, Boolean IsListenAgain)
         {
@@ -149,7 +149,7 @@ namespace SelriNia
             else if (g_Socket != null)
                 g_Socket.SetConnectionRequest(_isaccept ? 1 : 0);
 
-            if (!_isaccept && IsListenAgain && g_Socket != null)
+            if (!_isaccept && g_Socket != null)
                 g_Socket.Start();
         }
 

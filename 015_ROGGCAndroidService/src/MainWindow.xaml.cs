@@ -549,6 +549,7 @@ namespace ROGGCAndroidService
                 ACPISimulationAPIHelper.WindowsHandle = g_windowHandle;
                 HwndSource source = HwndSource.FromHwnd(g_windowHandle);
                 source.AddHook(WndProc);
+                Wtsapi32.WTSRegisterSessionNotification(g_windowHandle, Wtsapi32.NOTIFY_FOR_THIS_SESSION);
 
                 if (ROGRegSetting.IsEnableNormalLog())
                 {

@@ -87,6 +87,11 @@ namespace BriveriaWin32API
 
     public static class Wtsapi32
     {
+        public const int NOTIFY_FOR_THIS_SESSION = 0;
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        public static extern bool WTSRegisterSessionNotification(IntPtr hWnd, int dwFlags);
+
         [DllImport("wtsapi32.dll", SetLastError = true)]
         public static extern bool WTSQueryUserToken(uint SessionId, ref IntPtr phToken);
     }

@@ -171,6 +171,9 @@ namespace Windows.Networking.Sockets
         private void Listen(IPAddress address, int port)
         {
             TcpListener bound = new TcpListener(address, port);
+            // As on Windows, the port of a closed listener binds again while its connections wait
+            // out TIME_WAIT.
+            bound.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             bound.Start();
             listener = bound;
             Task.Factory.StartNew(() =>

@@ -129,6 +129,7 @@ namespace TelvoTro.ROGRegistry
         }
 
         public static void SetSupportTurboGearMode(int Mode) { SetCommon("SupportTurboGearMode", Mode); }
+        public static int GetSupportTurboGearMode() { return GetCommonInt("SupportTurboGearMode"); }
         public static void SetSupportOverClockType(int Type) { SetCommon("SupportOverClockType", Type); }
         public static int GetSupportOverClockType() { return GetCommonInt("SupportOverClockType"); }
         public static void SetConfigVer(string Version) { SetCommon("ConfigVersion", Version); }
@@ -202,6 +203,7 @@ namespace TelvoTro.ROGRegistry
         public static int GetTurboGearMode() { return GetCommonInt("TurboGearMode", 1); }
         public static void SetTurboGearMode(int Mode) { SetCommon("TurboGearMode", Mode); }
         public static bool GetECOModeStatus() { return GetCommonInt("ECOModeStatus") == 1; }
+        public static bool HasECOModeStatus() { return GetValue(RelayCommandHelper.DEFAULT_COMMON_REGISTRY_INFORMATION, "ECOModeStatus", null) != null; }
         public static bool IsRelpaceATKPackage() { return GetCommonInt("ReplaceATKPackage") == 1; }
 
         public static string UsedATKPackagePath
