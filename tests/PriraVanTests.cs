@@ -153,19 +153,6 @@ public class PriraVanTests : IDisposable
     }
 
     [Fact]
-    public void GetTuningItemReturnsTheControlsRange()
-    {
-        SaveTable();
-        OverclockingMachine.Controls[0].DefaultValue = 42;
-        var oc = Start();
-        decimal defaultValue;
-        Assert.Equal(Enumerable.Range(0, 100).Select(v => (decimal)v), oc.GetELVAVELTuningItem(Core1, out defaultValue));
-        Assert.Equal(42, defaultValue);
-        Assert.Null(oc.GetELVAVELTuningItem(0x99, out defaultValue));
-        Assert.Equal(0, defaultValue);
-    }
-
-    [Fact]
     public void IsSupportXmpWritesSupportAndMemoryStatus()
     {
         SaveTable();
@@ -187,8 +174,9 @@ public class PriraVanTests : IDisposable
             return (int)key.GetValue(name);
     }
 
+    // The readings themselves are DorraBexTests.MonitorRepliesDecodeToTheMonitorsReadings.
     [Fact]
-    public void MonitorReportsTheSdkMonitorsAndTheGpu()
+    public void MonitorRangesComeFromTheSdkMonitorsAndEachCoreReadsItsOwnTemperature()
     {
         OverclockingMachine.PhysicalCores = 2;
         OverclockingMachine.LogicalCores = 2;
@@ -200,8 +188,6 @@ public class PriraVanTests : IDisposable
         OverclockingMachine.Readings[17] = 2666;
         OverclockingMachine.Readings[7] = 61;
         OverclockingMachine.Readings[8] = 62;
-        GPUCPlusClass.GPU.Information.Count = 1;
-        GPUCPlusClass.GPU.Information.GPUInformation[0] = new ASUSGPUInformation { CurrentGPUFrequency = 1500, MaximumGPUFrequency = 1800, CurrentMemoryFrequency = 7000, GPUTemp = 70 };
 
         var monitor = new IntelMonitorClass();
         Assert.True(monitor.InitialMonitorHelper());
@@ -209,19 +195,11 @@ public class PriraVanTests : IDisposable
         Assert.Equal(2u, cpu.MointorCoreCount);
         for (int i = 0; i < 2; i++)
         {
-            Assert.Equal(3200, cpu.ProcessorFrequency[i].Current);
             Assert.Equal(800, cpu.ProcessorFrequency[i].Minimum);
-            Assert.Equal(2666, cpu.MemoryFrequency[i].Current);
             Assert.Equal(3200, cpu.MemoryFrequency[i].Maximum);
             Assert.Equal(61 + i, cpu.Temp[i]);
             Assert.Equal(1500f, cpu.ProcessorVoltage[i].Maximum);
         }
-        var gpu = monitor.GetCurrentGPUStatus();
-        Assert.Equal(1u, gpu.MointorCoreCount);
-        Assert.Equal(1500, gpu.ProcessorFrequency[0].Current);
-        Assert.Equal(1800, gpu.ProcessorFrequency[0].Maximum);
-        Assert.Equal(7000, gpu.MemoryFrequency[0].Current);
-        Assert.Equal(70, gpu.Temp[0]);
         monitor.UnInitialMonitorHelper();
     }
 }

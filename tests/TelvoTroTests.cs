@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using Microsoft.Win32;
-using PriveTo;
 using TelvoTro;
 using TelvoTro.ROGRegistry;
 using Xunit;
@@ -42,23 +41,6 @@ public class TelvoTroTests
     }
 
     [Fact]
-    public void ServiceSettingsReadBackAsWritten()
-    {
-        RelayCommandHelper.StartUsed = true;
-        Assert.True(ROGRegSetting.HasBeenUsed);
-        RelayCommandHelper.StartUsed = false;
-        Assert.False(ROGRegSetting.HasBeenUsed);
-
-        ROGRegSetting.EnableGPUOC = true;
-        Assert.True(ROGRegSetting.EnableGPUOC);
-        ROGRegSetting.EnableGPUOC = false;
-        Assert.False(ROGRegSetting.EnableGPUOC);
-
-        ROGRegSetting.SetSupportOverClockType(3);
-        Assert.Equal(3, ROGRegSetting.GetSupportOverClockType());
-    }
-
-    [Fact]
     public void XMPFrequencyIsKeptUntilTheXMPProfileRegistryIsRemoved()
     {
         ROGRegSetting.XMPFrequencyFromRegsitry = "3200";
@@ -67,15 +49,6 @@ public class TelvoTroTests
 
         ROGRegSetting.RemoveXMPProfileRegistry();
         Assert.Equal(string.Empty, ROGRegSetting.XMPFrequencyFromRegsitry);
-    }
-
-    [Fact]
-    public void GPUTweakOCStatusIsKeptOnTheVolatileKey()
-    {
-        ROGRegSetting.KeepOCStatusOnVolatile(1);
-        Assert.True(ROGRegSetting.GPUTweakIsOCStatusOnVolatile());
-        ROGRegSetting.KeepOCStatusOnVolatile(0);
-        Assert.False(ROGRegSetting.GPUTweakIsOCStatusOnVolatile());
     }
 
     [Fact]

@@ -102,13 +102,13 @@ public class TorvoTixTests : IDisposable
     {
         SetBios("SystemProductName", "TTXPHONE1");
         var list = new TrustDeviceConfigure(dir, true);
-        Assert.True(list.AddReleaseFile(new TrustDevice { DeviceName = "Phone", DeviceMacAddress = "MAC_AABBCCDDEEFF" }));
+        Assert.True(list.AddReleaseFile(new TrustDevice { DeviceName = "Phone", DeviceMacAddress = "AA:BB:CC:DD:EE:FF" }));
         list.SaveConfigureFileWithEncrypt();
 
         TrustDevice[] devices;
         Assert.True(new TrustDeviceConfigure(dir, false).GetTrustDeviceList(out devices));
         Assert.Equal("Phone", devices.Single().DeviceName);
-        Assert.Equal("MAC_AABBCCDDEEFF", devices.Single().DeviceMacAddress);
+        Assert.Equal("AA:BB:CC:DD:EE:FF", devices.Single().DeviceMacAddress);
 
         SetBios("SystemProductName", "TTXPHONE2");
         Assert.Equal(-1, new TrustDeviceConfigure(dir, false).Count);

@@ -560,7 +560,7 @@ namespace DorraBex
             switch (command)
             {
                 // The command names and target modes are crossed: the Idea command selects
-                // STANDARD, and the Stnadard command selects Optimized. The pairs in this switch must
+                // Standard, and the Stnadard command selects Optimized. The pairs in this switch must
                 // be kept as written.
                 case (int)ROGDeviceActiveInformation.ROGTurboGearIdea:
                     TargetMode = TurboGearMode.Standard;
