@@ -18,8 +18,24 @@ using Windows.Networking;
 using Windows.Networking.Sockets;
 using Xunit;
 
-public class ROGGCAndroidServiceTests
+public class ROGGCAndroidServiceTests : IDisposable
 {
+    // The trust lists go to a folder of this class's own, as on a machine with no suite data yet.
+    readonly string dir = Path.Combine(Path.GetTempPath(), "ROGGCAndroidServiceTests_" + Guid.NewGuid().ToString("N"));
+    readonly string savedXmlBase = XmlHelper.DEFAULT_XML_BASE_PATH;
+
+    public ROGGCAndroidServiceTests()
+    {
+        Directory.CreateDirectory(dir);
+        XmlHelper.DEFAULT_XML_BASE_PATH = dir;
+    }
+
+    public void Dispose()
+    {
+        XmlHelper.DEFAULT_XML_BASE_PATH = savedXmlBase;
+        Directory.Delete(dir, true);
+    }
+
     static Tuple<ConnectStatus, object> Next(BlockingCollection<Tuple<ConnectStatus, object>> events, ConnectStatus status)
     {
         Tuple<ConnectStatus, object> item;
@@ -40,7 +56,6 @@ public class ROGGCAndroidServiceTests
     static Tuple<ConnectStatus, object> PhoneAsksToConnect(string model, ROGSocketHelper helper, TcpClient phone, BlockingCollection<Tuple<ConnectStatus, object>> events)
     {
         TorvoTixTests.SetBios("SystemProductName", model);
-        File.Delete(Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "TrustDeviceList_" + model + ".xml"));
         // Without a context the events come in the order raised, as the window's dispatcher keeps
         // them; xunit's context posts them to the thread pool.
         var context = SynchronizationContext.Current;
@@ -190,13 +205,17 @@ public class ROGGCAndroidServiceTests
         }
     }
 
-    // The service's monitor pipe, answering one CPU and then one GPU request.
+    // The service's monitor pipe, answering one CPU and then one GPU request. Under Mono a pipe
+    // name is one socket that goes with its last instance, so the GPU instance stands from the
+    // start: a request that connects while the CPU instance is let go is kept for it.
     static Task ServeMonitor(int cpuClock, int gpuClock)
     {
+        var pipes = new[] { new NamedPipeServerStream("ValraRenPipeAsync", PipeDirection.InOut, 2), new NamedPipeServerStream("ValraRenPipeAsync", PipeDirection.InOut, 2) };
         return Task.Run(() =>
         {
-            foreach (int clock in new[] { cpuClock, gpuClock })
-                using (var pipe = new NamedPipeServerStream("ValraRenPipeAsync", PipeDirection.InOut))
+            int[] clocks = { cpuClock, gpuClock };
+            for (int i = 0; i < pipes.Length; i++)
+                using (var pipe = pipes[i])
                 {
                     pipe.WaitForConnection();
                     byte[] request = new byte[5];
@@ -205,7 +224,7 @@ public class ROGGCAndroidServiceTests
                     reply.WriteByte(0x0A);
                     reply.WriteByte(request[1]);
                     var unit = new MonitorCoreInformation(1);
-                    unit.ProcessorFrequency[0].Current = clock;
+                    unit.ProcessorFrequency[0].Current = clocks[i];
                     unit.Temp[0] = 61;
                     MonitorCoreInformation.WriteToStream(ref unit, reply);
                     reply.SetLength(1024);
