@@ -410,8 +410,8 @@ namespace AldeDex
         #region Web Service Function 
         private async Task<T2> WebApiPostRequest<T1, T2>(string request, T1 data) where T1 : class where T2 : class
         {
-            // This returns null both for a non-success HTTP status and for any exception, and
-            // callers check for null to decide between DATA_FAIL and success.
+            // This returns null both for a non-success HTTP status and for any exception; callers
+            // check for null before they read the result's status.
             T2 responseMessage = default(T2);
             try
             {
@@ -757,6 +757,12 @@ namespace AldeDex
                     return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
                 }
 
+                if (webAPIResult.Status != WebAPIResultStatus.Success)
+                {
+                    Logger.log_error("Fail QueryUpload", 0, "AldeDex", "ImplementUploadAsync()");
+                    return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
+                }
+
                 Logger.log_trace("Finish QueryUpload", "AldeDex", "ImplementUploadAsync()");
                 return (uint)QueryConfigReturnType.CLOUD_CONFIG_SUCCESS;
             }
@@ -821,6 +827,12 @@ namespace AldeDex
 
                 var webAPIResult = await WebApiPostRequest<ConfigData, WebAPIResult>("UploadConfig", request);
                 if (webAPIResult == null)
+                {
+                    Logger.log_error("Fail QueryUpload", 0, "AldeDex", "ImplementUploadAsync()");
+                    return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
+                }
+
+                if (webAPIResult.Status != WebAPIResultStatus.Success)
                 {
                     Logger.log_error("Fail QueryUpload", 0, "AldeDex", "ImplementUploadAsync()");
                     return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
