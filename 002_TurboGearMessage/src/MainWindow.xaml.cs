@@ -19,6 +19,7 @@ namespace TurboGearMessage
     public partial class MainWindow : Window
     {
         private const int WM_CLOSE = 0x0010;
+        private bool CloseRequestedByRestart = false;
 
         public int g_TurboGearMode = -1;
 
@@ -132,8 +133,8 @@ namespace TurboGearMessage
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
             // Marking WM_CLOSE handled keeps it from WPF's own handling, so close requests sent to
-            // the window do not close it.
-            if (WM_CLOSE == msg)
+            // the window do not close it unless the restart button asked for the close.
+            if (WM_CLOSE == msg && !CloseRequestedByRestart)
             {
                 handled = true;
             }
@@ -163,6 +164,7 @@ namespace TurboGearMessage
             {
                 SendCommandToService(188);
 
+                CloseRequestedByRestart = true;
                 Close();
             }
         }
