@@ -75,6 +75,7 @@ namespace DorraBex.Pipe.MonitorInformation
             MonitorCoreInformation monitorCoreInformation = null;
 
             writestream.Position = 0;
+            writestream.SetLength(0);
             writestream.WriteByte(0xA);
             writestream.WriteByte(InformationType);
 
