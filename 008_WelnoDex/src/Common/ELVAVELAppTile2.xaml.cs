@@ -43,8 +43,8 @@ namespace WelnoDex.Common
             set
             {
                 g_IsEnable = value;
-                // Before load only the stored flag changes; the Loaded handler applies it through
-                // ButtonStatus.
+                // Before load only the stored flag changes; the Loaded handler applies it to
+                // IsEnabled and through ButtonStatus.
                 if (this.IsLoaded)
                 {
                     this.IsEnabled = g_IsEnable;
@@ -199,6 +199,7 @@ namespace WelnoDex.Common
                     AppStatus.Text = g_DisplayStatusList[g_SelectIndex];
 
                     AppName.Text = g_DisplayAppName;
+                    this.IsEnable = g_IsEnable;
 
                     // Handlers are attached on every Loaded and detached on Unloaded so that
                     // re-loading does not add them twice.
