@@ -137,15 +137,15 @@ namespace WelnoDex.Common
             if (this.ELVAVELSliderBarDot.Source != null && !Double.IsNaN(this.ELVAVELSliderBarDot.Width))
             {
                 // This is the width of the filled part of the track, up to the right edge of the
-                // dot. With a minimum of 0, a value of 50 and a step of 3.80: 49 × 3.80 + 49 ≈
-                // 235.2, and the line is then set to about 230.2. A negative result is raised to 0
-                // before the 5 px inset is taken off.
-                double g_Width = (g_AvailableValue - this.g_MinimumValue - 1) * g_StepLength + this.ELVAVELSliderBarDot.Width;
+                // dot. With a minimum of 0, a value of 50 and a step of 3.76: 50 × 3.76 + 49 =
+                // 237, and the line is then set to 232. The line never goes below 0, also after
+                // the 5 px inset is taken off.
+                double g_Width = (g_AvailableValue - this.g_MinimumValue) * g_StepLength + this.ELVAVELSliderBarDot.Width;
                 if (g_Width < 0)
                 {
                     g_Width = 0;
                 }
-                this.ELVAVELSliderBarLine.Width = g_Width - 5;
+                this.ELVAVELSliderBarLine.Width = Math.Max(0, g_Width - 5);
             }
         }
 
@@ -269,6 +269,19 @@ namespace WelnoDex.Common
             lastPoint.X                      = 0;
             lastPoint.Y                      = 0;
 
+            if (this.g_CurrentValue == 0)
+            {
+                this.DisplayValue.Content = "Auto";
+            }
+            else if (this.g_CurrentValue >= 100)
+            {
+                this.DisplayValue.Content = "Max";
+            }
+            else
+            {
+                this.DisplayValue.Content = this.g_CurrentValue + this.DisplayUnit;
+            }
+
             ModifyScrollRang();
         }
 
@@ -310,10 +323,10 @@ namespace WelnoDex.Common
                 {
                     // This is the pixel width of one value step. The dot cannot travel past the
                     // end of the track, so its own width is taken off the track length first. With
-                    // a track of 425, a dot of 49 and a range of 0..100, each step is 376 / 99 ≈
-                    // 3.80 px. When the range is 0 or negative, the step is set to the whole track
+                    // a track of 425, a dot of 49 and a range of 0..100, each step is 376 / 100 =
+                    // 3.76 px. When the range is 0 or negative, the step is set to the whole track
                     // length instead, so the value here is never divided by zero.
-                    this.g_StepLength = (this.g_TotalMoveDistance - this.ELVAVELSliderBarDot.Width) / (this.g_StepLength - 1);
+                    this.g_StepLength = (this.g_TotalMoveDistance - this.ELVAVELSliderBarDot.Width) / this.g_StepLength;
                 }
 
                 // The dot margin is left unchanged when the value lies below the minimum. The
@@ -393,7 +406,7 @@ namespace WelnoDex.Common
                 if (x_distance < lastPosition)
                 {
                     // This converts a pixel offset into a value by flooring it to whole steps.
-                    // With a step of 3.80 and a minimum of 0, a click at x = 100 gives Floor(26.3)
+                    // With a step of 3.76 and a minimum of 0, a click at x = 100 gives Floor(26.6)
                     // + 0 = 26. Only positions to the left of the last dot slot reach this line,
                     // so the result is normally below the maximum. The check below still clamps
                     // it.
@@ -563,6 +576,10 @@ namespace WelnoDex.Common
                 {
                     this.g_MaximumValue = value;
                     this.SetValue(MaximumValueProperty, this.g_MaximumValue);
+                    if (this.g_CurrentValue > value)
+                    {
+                        this.CurrentValue = value;
+                    }
                     if (this.IsLoaded)
                     {
                         this.ModifyScrollRang();
