@@ -152,6 +152,7 @@ namespace WelnoDex.Common
         private void ELVAVELComponent_Loaded(object sender, RoutedEventArgs e)
         {
             // The background is taken from ProfileSelect before any handler is attached.
+            ProfileSelect.IsChecked = IsSelected;
             ButtonStatus();
             ELVAVELComponent_ChangeSize();
             this.MouseLeftButtonUp += ELVAVELComponent_MouseLeftButtonStatus;
