@@ -41,7 +41,7 @@ namespace WelnoDex.Common
                     new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_elvavel_ic_btn_login_hover.png")
                 );
                 BackgroundImage[2] = new BitmapImage(
-                    new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_elvavel_ic_btn_login_hover.png.png")
+                    new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_elvavel_ic_btn_login_hover.png")
                 );
                 BackgroundImage[3] = new BitmapImage(
                     new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_elvavel_ic_btn_login_disable.png")
