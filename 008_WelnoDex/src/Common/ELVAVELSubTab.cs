@@ -42,7 +42,7 @@ namespace WelnoDex.Common
 		{
 			// The font size is taken before the first rescale, so each rescale multiplies the
 			// unscaled size and never an already scaled one.
-			Default_Font_Size = base.FontSize;
+			if (Default_Font_Size == 0.0) Default_Font_Size = base.FontSize;
 			base.Background = ELVAVELSubTabImage.BackgroundImage[0];
 			base.Width = ELVAVELSubTabImage.BackgroundImage[0].ImageSource.Width;
 			base.Height = ELVAVELSubTabImage.BackgroundImage[0].ImageSource.Height;
