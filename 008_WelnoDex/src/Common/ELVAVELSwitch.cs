@@ -14,6 +14,8 @@ namespace WelnoDex.Common
 		public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELSwitch), new PropertyMetadata(false, IsCheckedChangedEvent));
 		
 		private ELVAVELControlEventHandler ELVAVELControlNotifyCallback;
+
+		private bool handlersDetached;
 		
 		protected BitmapImage[] ONImage;
 		protected BitmapImage[] OFFImage;
@@ -59,6 +61,23 @@ namespace WelnoDex.Common
 			MouseEnter += ELVAVELComponent_MouseEnter;
 			MouseLeave += ELVAVELComponent_MouseLeave;
 			base.Unloaded += ELVAVELSwitch_Unloaded;
+			base.Loaded += ELVAVELSwitch_Loaded;
+		}
+
+		private void ELVAVELSwitch_Loaded(object sender, RoutedEventArgs e)
+		{
+			// Handlers removed at unload are attached again when the switch is shown again.
+			if (handlersDetached)
+			{
+				handlersDetached = false;
+				base.Loaded += ELVAVELComponent_Loaded;
+				MouseLeftButtonDown += ELVAVELComponent_MouseLeftButtonStatus;
+				MouseLeftButtonUp += ELVAVELComponent_MouseLeftButtonStatus;
+				MouseEnter += ELVAVELComponent_MouseEnter;
+				MouseLeave += ELVAVELComponent_MouseLeave;
+				base.Unloaded += ELVAVELSwitch_Unloaded;
+				ELVAVELComponent_Loaded(sender, e);
+			}
 		}
 
 		private void ELVAVELSwitch_Unloaded(object sender, RoutedEventArgs e)
@@ -69,6 +88,7 @@ namespace WelnoDex.Common
 			MouseEnter -= ELVAVELComponent_MouseEnter;
 			MouseLeave -= ELVAVELComponent_MouseLeave;
 			base.Unloaded -= ELVAVELSwitch_Unloaded;
+			handlersDetached = true;
 		}
 
 		protected virtual void ELVAVELComponent_Loaded(object sender, RoutedEventArgs e)
