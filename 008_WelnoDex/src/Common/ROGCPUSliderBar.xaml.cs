@@ -319,8 +319,8 @@ namespace WelnoDex.Common
                 else
                 {
                     // Example at scale 1: a 290 px track, a 49 px thumb, Minimum 0 and Maximum 10
-                    // give (290 - 49) / 9 ≈ 26.78 px per unit.
-                    g_StepLength = (g_TotalMoveDistance - ROGSliderBarDot.Width) / (g_StepLength - 1);
+                    // give (290 - 49) / 10 = 24.1 px per unit.
+                    g_StepLength = (g_TotalMoveDistance - ROGSliderBarDot.Width) / g_StepLength;
                 }
                 //調整背景遮罩
                 AdjustBarMaskRang();
@@ -337,7 +337,7 @@ namespace WelnoDex.Common
                 }
                 else if (CurrentPosition > 0)
                 {
-                    // Example: CurrentValue 3 with the step above puts the thumb at about 80.3 px.
+                    // Example: CurrentValue 3 with the step above puts the thumb at about 72.3 px.
                     g_DotImageMargin.Left = CurrentPosition * g_StepLength;
                 }
                 ROGSliderBarDot.Margin = g_DotImageMargin;
@@ -350,9 +350,9 @@ namespace WelnoDex.Common
             if (ROGSliderBarDot.Source != null && !Double.IsNaN(ROGSliderBarDot.Width))
             {
                 // The mask reaches the thumb's right edge at AvailableValue. Example: Available 5,
-                // Minimum 0, step 26.78 and thumb 49 give 4 * 26.78 + 49 ≈ 156.1 px. Negative
+                // Minimum 0, step 24.1 and thumb 49 give 5 * 24.1 + 49 ≈ 169.5 px. Negative
                 // results are clamped to zero.
-                g_AvailableMoveDistance = (g_AvailableValue - g_MinimumValue - 1) * g_StepLength + ROGSliderBarDot.Width;
+                g_AvailableMoveDistance = (g_AvailableValue - g_MinimumValue) * g_StepLength + ROGSliderBarDot.Width;
                 if (g_AvailableMoveDistance < 0)
                 {
                     g_AvailableMoveDistance = 0;
@@ -391,7 +391,7 @@ namespace WelnoDex.Common
                 double totalX = g_AvailableMoveDistance - ROGSliderBarDot.Width;
                 if (x < totalX) //如果小於最大值-滾軸大小為止
                 {
-                    // Example: x 100 with step 26.78 gives round(3.73) = 4, plus Minimum.
+                    // Example: x 100 with step 24.1 gives round(4.15) = 4, plus Minimum.
                     // Math.Round sends halves to the even number.
                     double tmp = (Math.Round(x / g_StepLength) + g_MinimumValue);
                     g_LastPosition = g_CurrentPosition;
