@@ -57,7 +57,11 @@ namespace WelnoDex.Common
 
         private void ROGGIFControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            IsEnableAnimation = false;
+            // IsLoaded is already false here, so the animator is stopped directly; the flag is kept
+            // so that animation restarts on the next load.
+            if (g_IsEnableAnimation)
+                ImageAnimator.StopAnimate(_bitmap, OnFrameChanged);
+            ELVAVELBase.ELVAVELControlSizeChangeEvent -= ELVAVELComponent_ChangeSize;
 
         }
 
@@ -80,7 +84,9 @@ namespace WelnoDex.Common
              
             _bitmapSource = GetBitmapSource();
             Source = _bitmapSource;
-            // Never removed on Unloaded, so the static event keeps this control referenced.
+            if (g_IsEnableAnimation)
+                ImageAnimator.Animate(_bitmap, OnFrameChanged);
+            // Removed again on Unloaded.
             ELVAVELBase.ELVAVELControlSizeChangeEvent += ELVAVELComponent_ChangeSize;
 
         }
