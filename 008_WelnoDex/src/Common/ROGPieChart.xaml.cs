@@ -61,8 +61,7 @@ namespace WelnoDex.Common
 
         private int g_CurrentPrecentage;
         /// <summary>
-        /// A value set before load is stored but not drawn; the chart first changes on the next set
-        /// after load.
+        /// A value set before load is stored and drawn when the control loads.
         /// </summary>
         public int CurrentPrecentage
         {
@@ -97,6 +96,8 @@ namespace WelnoDex.Common
             this.Background = ROGPieChartImage.BackgroundImage;
 
             ROGComponent_ChangeSize();
+
+            ChangePieChart(g_CurrentPrecentage);
 
             ROGBase.ROGControlSizeChangeEvent += ROGComponent_ChangeSize;
         }
