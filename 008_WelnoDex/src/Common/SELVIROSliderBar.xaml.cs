@@ -154,6 +154,10 @@ namespace WelnoDex.Common
                     g_MaximumValue = value;
 
                     SetValue(MaximumValueProperty, g_MaximumValue);
+                    if (g_CurrentValue > value)
+                    {
+                        CurrentValue = value;
+                    }
                     if (this.IsLoaded)
                     {
                         ModifyScrollRang();
@@ -200,6 +204,10 @@ namespace WelnoDex.Common
                 DisplayValue.Content = g_CurrentValue + DisplayUnit;
                 Unit.Visibility = Visibility.Visible;
                 DEFAULT_CONTROL_WIDTH = 390;
+            }
+            else
+            {
+                DisplayValue.Content = g_CurrentValue.ToString();
             }
 
             ELVAVELComponent_ChangeSize();
@@ -384,7 +392,7 @@ namespace WelnoDex.Common
 
         /// <summary>
         /// Recomputes pixels per value unit and places the thumb. For example, a 290 px track, a 49
-        /// px thumb and a range of 0..100 give (290-49)/99, about 2.43 px per unit.
+        /// px thumb and a range of 0..100 give (290-49)/100, about 2.41 px per unit.
         /// </summary>
         private void ModifyScrollRang()
         {
@@ -402,7 +410,7 @@ namespace WelnoDex.Common
                 }
                 else
                 {
-                    g_StepLength = (g_TotalMoveDistance - ELVAVELSliderBarDot.Width) / (g_StepLength - 1);
+                    g_StepLength = (g_TotalMoveDistance - ELVAVELSliderBarDot.Width) / g_StepLength;
                 }
 
                 double valueStep = g_CurrentValue - g_MinimumValue;
@@ -475,7 +483,7 @@ namespace WelnoDex.Common
                 double pot = g_TotalMoveDistance - ELVAVELSliderBarDot.Width;
                 if (NextPositon < pot)
                 {
-                    // Floor keeps values whole. For example, X = 100 with a step of 2.43 gives 41
+                    // Floor keeps values whole. For example, X = 100 with a step of 2.41 gives 41
                     // + minimum.
                     double Value = Math.Floor(NextPositon / g_StepLength) + g_MinimumValue;
                     g_LastPosition = g_CurrentPosition;
