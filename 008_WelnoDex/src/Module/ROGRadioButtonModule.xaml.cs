@@ -121,7 +121,7 @@ namespace WelnoDex.Module
             }
             set
             {
-                SetValue(IsCheckedproperty, value);
+                SetCurrentValue(IsCheckedproperty, value);
                 if (g_RadioButton != null) g_RadioButton.IsChecked = value;
             }
         }
@@ -222,6 +222,7 @@ namespace WelnoDex.Module
 
         /// <summary>
         /// Checked shows a red label and the checked image. Unchecked shows a white label.
+        /// While the control is disabled the disabled image is shown.
         /// </summary>
         public void NormalStatus()
         {
@@ -235,6 +236,7 @@ namespace WelnoDex.Module
                 DisplayText.Foreground = System.Windows.Media.Brushes.White;
                 RadioButtonImage.Source = ROGRadioButtonModule.ROGRadioImage.OFFImage[0];
             }
+            if (!IsEnabled) DisableStatus();
         }
 
         public void DisableStatus()
