@@ -79,9 +79,9 @@ namespace WelnoDex.Module
                 {
                     Value.Text = g_ProgressBarValue.ToString() + DisplayUnit;
                     // Values are divided by ProgressBarMaxValue as it stands now. A maximum set
-                    // later does not rescale the current fill, and a zero maximum gives infinity
-                    // or NaN.
-                    g_ProgressBarValue /= ProgressBarMaxValue;
+                    // later does not rescale the current fill, and a zero maximum gives a zero
+                    // fraction.
+                    g_ProgressBarValue = ProgressBarMaxValue != 0 ? g_ProgressBarValue / ProgressBarMaxValue : 0;
                     // Sets a floor of 0.009, so at width 300 the fill is 2.7, just over the 2-wide
                     // white tip. A zero or negative value still shows a sliver.
                     if (g_ProgressBarValue <= 0.009)
