@@ -139,7 +139,11 @@ namespace WelnoDex.Module
                 this.TabItems = value;
                 if (this.IsLoaded == true)
                 {
+                    this.TabStack.Children.Clear();
+                    LastSelectIndex = -1;
+                    SelectTextBlock = String.Empty;
                     AddItemsToGrid();
+                    ROGComponent_ChangeSize();
                     ChangeIndex(SelectedIndex);
                 }
             }
@@ -235,6 +239,7 @@ namespace WelnoDex.Module
             if (TabStack.Children.Count == 0 && TabItems != null)
             {
                 AddItemsToGrid();
+                ROGComponent_ChangeSize();
                 ChangeIndex(SelectedIndex);
             }
         }
@@ -297,7 +302,7 @@ namespace WelnoDex.Module
             {
                 int NewSelectIndex = 0;
 
-                LastSelectIndex = SelectedIndex;
+                LastSelectIndex = _SelectedIndex;
 
                 int i = 0;
 
@@ -353,8 +358,6 @@ namespace WelnoDex.Module
                 {
                     int NewSelectIndex = 0;
 
-                    LastSelectIndex = SelectedIndex;
-
                     int i = 0;
 
                     foreach (TextBlock tb in this.TabStack.Children)
@@ -370,6 +373,7 @@ namespace WelnoDex.Module
                         i++;
                     }
                     SelectTextBlock = NewSelectTextBlock;
+                    LastSelectIndex = NewSelectIndex;
                     txt.Foreground = selectColor;
 
                     EndPoint = NewSelectIndex * tablewidth;
@@ -426,7 +430,9 @@ namespace WelnoDex.Module
             this.DecoratorImage.Height = tControl.Bottom = 5 * ROGBase.HeightScale;
             DecoratorLine.Margin = tControl;
             tControl.Bottom = 0;
-            tControl.Left = this.DecoratorImage.Margin.Left * ROGBase.WidthScale;
+            double tRatio = (tablewidth != 0) ? TableWidth * ROGBase.WidthScale / tablewidth : 1.0;
+            tControl.Left = this.DecoratorImage.Margin.Left * tRatio;
+            EndPoint *= tRatio;
             this.DecoratorImage.Margin = tControl;
 
             double Font_Size = DEFAULT_FONT_SIZE * ROGBase.WidthScale;
