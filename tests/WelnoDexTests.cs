@@ -22,6 +22,8 @@ public class WelnoDexTests
         Assert.False(tablet.IsAllUnchecked);
         tablet.IsChecked = false;
         Assert.True(phone.IsAllUnchecked);
+        tablet.IsChecked = false;
+        Assert.True(phone.IsAllUnchecked);
         Assert.Equal(new[] { "IsChecked", "IsChecked" }, changed);
     }
 }

@@ -54,10 +54,10 @@ namespace WelnoDex.Structure
 		{
 			get { return g_IsChecked; }
 			set { 
-				if (g_IsChecked){
+				if (value && !g_IsChecked){
 					++CheckedCount;
 				}
-				else{
+				else if (!value && g_IsChecked){
 					--CheckedCount;
 				}
 				g_IsChecked = value;
