@@ -354,6 +354,7 @@ namespace WelnoDex
             private static SolidColorBrush[] ColorList = new SolidColorBrush[]
                                                     {
                                                         new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 207, 10, 44)),
+                                                        Brushes.White,
                                                         new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 8, 255, 240))
                                                     };
 
