@@ -312,9 +312,10 @@ namespace PriraVan.SyteZoLibrary
                         }
                     }
 
-                    // The sum is halved and rounded to two decimals, e.g. a total of 150.456 gives
-                    // 75.23. A result over 100 is reported as 0.
-                    cpuInformation.Usage[index] = (float)(Math.Round((totalValue / 2.0) * 100) / 100);
+                    // The sum is divided by the logical processors per package and rounded to two
+                    // decimals, e.g. a total of 150.456 over two gives 75.23. A result over 100 is
+                    // reported as 0.
+                    cpuInformation.Usage[index] = (float)(Math.Round((totalValue / (double)Math.Max(1u, g_LogicalCountOnPhysical)) * 100) / 100);
                     if (cpuInformation.Usage[index] > 100)
                     {
                         cpuInformation.Usage[index] = 0;
