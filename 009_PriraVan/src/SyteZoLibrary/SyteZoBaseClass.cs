@@ -291,9 +291,10 @@ namespace PriraVan.SyteZoLibrary
             }
             catch(System.Exception Ex)
             {
-                // Frees any counters created before the failure; the array stays non-null, so the
-                // retry below is not scheduled.
+                // Frees any counters created before the failure and drops the array, so the
+                // retry below is scheduled.
                 this.FreeCPUCounter();
+                cpuListCounter = null;
                 BriveriaWin32API.Logger.log_info(Ex.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             }
             // Retries every second until the Processor category exists and the array is built.
