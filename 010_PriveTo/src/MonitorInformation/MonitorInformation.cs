@@ -340,13 +340,15 @@ namespace PriveTo.MonitorInformation
                                     MemoryStream memoryStream = new MemoryStream(prefix, 2, prefix.Length - 2);
                                     if ((prefix[1] & 0x10) == 0x10)
                                     {
-                                        // A failed decode leaves CPUInformation null, and later
-                                        // CPUIndex assignments then reset to -1.
+                                        // A failed decode leaves CPUInformation null and clears
+                                        // the selected core, so the readings return 0.
                                         CPUInformation = MonitorCoreInformation.ReadFromStream(memoryStream);
                                         if (CPUInformation != null)
                                         {
                                             bRetVal = true;
                                         }
+                                        else
+                                            g_CPUIndex = -1;
                                     }
                                 }
                                 // Each path sets the result once, and callers that block on
@@ -417,6 +419,8 @@ namespace PriveTo.MonitorInformation
                                         {
                                             bRetVal = true;
                                         }
+                                        else
+                                            g_GPUIndex = -1;
                                     }
                                 }
                                 bRetValTask.SetResult(bRetVal);
