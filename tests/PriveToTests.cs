@@ -22,6 +22,15 @@ public class PriveToTests
     }
 
     [Fact]
+    public void EyeCareSupportIsReadBackAsSet()
+    {
+        RelayCommandHelper.SplendidIsSupportEyeCare = true;
+        Assert.True(RelayCommandHelper.SplendidIsSupportEyeCare);
+        RelayCommandHelper.SplendidIsSupportEyeCare = false;
+        Assert.False(RelayCommandHelper.SplendidIsSupportEyeCare);
+    }
+
+    [Fact]
     public void TruncatedMonitorDataReadsAsNull()
     {
         MonitorCoreInformation info = new MonitorCoreInformation(2);

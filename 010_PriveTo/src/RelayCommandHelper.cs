@@ -819,7 +819,7 @@ namespace PriveTo
                         RegistryKey RegKey = localMachineReg.CreateSubKey(DEFAULT_COMMON_REGISTRY_INFORMATION, true);
                         if (null != RegKey)
                         {
-                            RegKey.SetValue("IsSupportEyeCare", value, RegistryValueKind.String);
+                            RegKey.SetValue("IsSupportEyeCare", value ? "yes" : "no", RegistryValueKind.String);
                             RegKey.Close();
                         }
                         localMachineReg.Close();
