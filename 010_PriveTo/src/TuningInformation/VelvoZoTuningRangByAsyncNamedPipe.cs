@@ -46,15 +46,15 @@ namespace PriveTo.TuningInformation
                 {
                     DorraBexIsRunning = StartDorraBex();
                 }
-                if (DorraBexIsRunning)
+                if (DorraBexIsRunning && !_background.IsBusy)
                 {
                     // A new client is created for each read. It is never connected at this point,
                     // so the worker always starts.
                     namedPipeClientAsyncStream = new NamedPipeClientStream(".", "ValraRenPipeAsync", PipeDirection.InOut, PipeOptions.Asynchronous);
                     if (!namedPipeClientAsyncStream.IsConnected)
                     {
-                        // Throws InvalidOperationException while a previous read is still running.
-                        // The catch then returns false.
+                        // Not reached while a previous read is still running, so the result
+                        // stays false.
                         _background.RunWorkerAsync();
                         bRes = true;
                     }
