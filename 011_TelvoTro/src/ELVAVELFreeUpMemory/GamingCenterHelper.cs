@@ -36,6 +36,14 @@ namespace TelvoTro.ELVAVELFreeUpMemory
         /// </summary>
         private static bool bIsInitialization = Kernel32.SetDllDirectory(Path.GetDirectoryName(Process.GetCurrentProcess().Modules[0].FileName) + "\\x64");
 
+        /// <summary>
+        /// An explicit static constructor makes the field above run before any method of this
+        /// class, the imports included, and not only on first field access.
+        /// </summary>
+        static GamingCenterHelper()
+        {
+        }
+
         #endregion
 
         #region 关闭Metro应用程式
@@ -456,10 +464,13 @@ namespace TelvoTro.ELVAVELFreeUpMemory
                 try
                 {
                     IntPtr pIconProcessPath = IntPtr.Zero;
-                    // A single string pointer with a count of 1 takes the place of a one-element
-                    // array.
+                    // The single string pointer is placed in a one-element pointer array, passed
+                    // with a count of 1.
                     pIconProcessPath = Marshal.StringToHGlobalUni(processPath);
-                    CloseTrayIconWindow(pIconProcessPath, 1);
+                    IntPtr pIconProcessList = Marshal.AllocHGlobal(IntPtr.Size);
+                    Marshal.WriteIntPtr(pIconProcessList, pIconProcessPath);
+                    CloseTrayIconWindow(pIconProcessList, 1);
+                    Marshal.FreeHGlobal(pIconProcessList);
                     Marshal.FreeHGlobal(pIconProcessPath);
                 }
                 catch (Exception)
@@ -707,12 +718,11 @@ namespace TelvoTro.ELVAVELFreeUpMemory
         {
             bool isEnableToastNotificationOpen = true;
 
-            RegistryKey myRegkey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Policies\\Explorer", false);
+            RegistryKey myRegkey = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\PushNotifications", false);
             if (myRegkey != null)
             {
                 // A missing value defaults to 1, which means enabled. This reads ToastEnabled
-                // under Policies\Explorer, whereas SettingToastNotification writes it under
-                // PushNotifications.
+                // under PushNotifications, where SettingToastNotification writes it.
                 isEnableToastNotificationOpen = Convert.ToBoolean((Int32)myRegkey.GetValue("ToastEnabled", 1));
                 myRegkey.Close();
             }
