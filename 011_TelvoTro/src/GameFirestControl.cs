@@ -57,6 +57,7 @@ namespace TelvoTro
         public bool RegisterFileSystemWatcher()
         {
             watcher = new System.IO.FileSystemWatcher();
+            Directory.CreateDirectory(appDataPath);
             watcher.Path = appDataPath;
 
             if (File.Exists(spDataFilePath))
