@@ -57,10 +57,8 @@ public class TelvoTroTests
         string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "BRIVERIA", "ValraRen", "Data");
         string file = Path.Combine(dir, "ROGTurboGearManual.xml");
         Directory.CreateDirectory(dir);
-        if (!File.Exists(file))
-        {
-            File.WriteAllText(file, "<BRIVERIA_ROG_GAMING_CENTER />");
-        }
+        // The file appears only after the monitor starts.
+        File.Delete(file);
 
         // Mono's inotify watcher doesn't map the backslash path; its managed watcher does.
         string watcherKind = Environment.GetEnvironmentVariable("MONO_MANAGED_WATCHER");
@@ -70,7 +68,7 @@ public class TelvoTroTests
         Assert.False(monitor.IsChangeModify);
         for (int i = 0; i < 25 && !monitor.IsChangeModify; i++)
         {
-            File.WriteAllBytes(file, File.ReadAllBytes(file));
+            File.WriteAllText(file, "<BRIVERIA_ROG_GAMING_CENTER />");
             Thread.Sleep(200);
         }
         monitor.UnRegisterFileSystemWatcher();

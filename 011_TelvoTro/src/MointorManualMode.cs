@@ -36,12 +36,10 @@ namespace TelvoTro
             watcher = new System.IO.FileSystemWatcher();
             watcher.Path = appDataPath;
 
-            if (File.Exists(spDataFilePath))
-            {
-                watcher.NotifyFilter = System.IO.NotifyFilters.LastWrite;
-                watcher.Filter = "ROGTurboGearManual.xml";
-                watcher.Changed += new System.IO.FileSystemEventHandler(OnChanged);
-            }
+            watcher.NotifyFilter = System.IO.NotifyFilters.LastWrite | System.IO.NotifyFilters.FileName;
+            watcher.Filter = "ROGTurboGearManual.xml";
+            watcher.Changed += new System.IO.FileSystemEventHandler(OnChanged);
+            watcher.Created += new System.IO.FileSystemEventHandler(OnChanged);
 
             // Begin watching.
             watcher.EnableRaisingEvents = true;
