@@ -315,6 +315,8 @@ namespace SelriNia
 
 
             CancelListenerIO(g_SocketListener);
+            if (g_SocketListener != null)
+                g_SocketListener.Dispose();
             g_SocketListener = null;
         }
 
@@ -363,7 +365,10 @@ namespace SelriNia
             else
             {
                 if (socket != null)
+                {
                     CancelSocketIO(socket);
+                    socket.Dispose();
+                }
                 socket = null;
 
                 if (device != null)
