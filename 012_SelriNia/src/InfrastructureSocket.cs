@@ -78,7 +78,7 @@ namespace SelriNia
         {
             if ( nicList != null && nicList.Count > 0 )
             {
-                g_listener = new StreamSocketListener();
+                var listener = g_listener = new StreamSocketListener();
                 g_listener.ConnectionReceived += listener_ConnectionReceived;
                 var localHostInfo = new HostName(nicList[0]);
 
@@ -101,6 +101,15 @@ namespace SelriNia
                         {
 
                         }
+                    }
+                    else
+                    {
+                        listener.Dispose();
+                        if ( g_listener == listener )
+                        {
+                            g_listener = null;
+                        }
+                        NotifiyEvent(ConnectStatus.ConnectedClient, null);
                     }
                 });
             }
@@ -125,9 +134,11 @@ namespace SelriNia
             //End the connection and leave
             if ( g_listener != null )
             {
-                g_listener.CancelIOAsync().Completed = new
+                var listener = g_listener;
+                listener.CancelIOAsync().Completed = new
                    AsyncActionCompletedHandler((asyncInfo, asyncStatus) =>
                    {
+                       listener.Dispose();
                        if ( AsyncStatus.Completed == asyncStatus )
                        {
                            NotifiyEvent(ConnectStatus.StopAdvertisementPublisher, null);
