@@ -1160,12 +1160,12 @@ namespace DorraBex
 
             if (UserTokenHandle != IntPtr.Zero)
             {
-                Marshal.Release(UserTokenHandle);
+                Kernel32.CloseHandle(UserTokenHandle);
             }
 
             if (ImpersonationToken != IntPtr.Zero)
             {
-                Marshal.Release(ImpersonationToken);
+                Kernel32.CloseHandle(ImpersonationToken);
             }
 
             if (pEnv != IntPtr.Zero)
