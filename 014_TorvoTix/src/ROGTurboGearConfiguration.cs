@@ -223,8 +223,7 @@ namespace TorvoTix
                     Info.Create();
                 }
                 g_NBModel = GetModelName();
-                // With IsEncryptFile false nothing is loaded and Xmlfilepath stays null, so this
-                // form only reads encrypted files.
+                // With IsEncryptFile false the file is read as plain, unencrypted XML.
                 if (IsEncryptFile)
                 {
                     Xmlfilepath = string.Format("{0}\\ROGTurboGear_{1}.xml", LibPath, g_NBModel);
@@ -245,6 +244,16 @@ namespace TorvoTix
                     if (rootNode == null)
                     {
                         Xmlfilepath = null;
+                    }
+                }
+                else
+                {
+                    Xmlfilepath = string.Format("{0}\\ROGTurboGear_{1}.xml", LibPath, g_NBModel);
+                    if (File.Exists(Xmlfilepath))
+                    {
+                        LoadDoc = new XmlDocument();
+                        LoadDoc.Load(Xmlfilepath);
+                        rootNode = LoadDoc.SelectSingleNode("BRIVERIA_ROG_GAMING_CENTER");
                     }
                 }
             }
@@ -301,7 +310,7 @@ namespace TorvoTix
                 {
                     // The document is encrypted in place, so LoadDoc holds encrypted content after
                     // this call.
-                    LoadDoc.Save(Xmlfilepath);
+                    LoadDoc.Save(XmlPath);
                     Encryption.Clear();
                 }
                 // True is returned whenever both strings are present, even if encryption did not
