@@ -95,6 +95,12 @@ public class TorvoTixTests : IDisposable
 
         Assert.True(new ROGTurboGearManualConfiguration().GetAttribute("CoreVoltage", out value));
         Assert.Equal(1.3m, value);
+
+        // The same object saves again.
+        manual.SetAttribute("CoreVoltage", 1.4m);
+        manual.SaveConfigureFileWithEncrypt();
+        Assert.True(new ROGTurboGearManualConfiguration().GetAttribute("CoreVoltage", out value));
+        Assert.Equal(1.4m, value);
     }
 
     [Fact]

@@ -64,15 +64,13 @@ namespace TorvoTix
                     File.Copy(Xmlfilepath, BackupName, true);
                 }
 
-                TrippleDESDocumentEncryption NBModeInstance = new TrippleDESDocumentEncryption(LoadDoc, @"ROGManualParameter");
+                XmlDocument SaveDoc = (XmlDocument)LoadDoc.CloneNode(true);
+                TrippleDESDocumentEncryption NBModeInstance = new TrippleDESDocumentEncryption(SaveDoc, @"ROGManualParameter");
                 if (NBModeInstance.EncryptAll())
                 {
-                    LoadDoc.Save(Xmlfilepath);
+                    SaveDoc.Save(Xmlfilepath);
                     NBModeInstance.Clear();
                 }
-                LoadDoc = null;
-                rootNode = null;
-                Xmlfilepath = null;
             }
             catch (Exception) { }
         }
