@@ -91,6 +91,7 @@ namespace TorvoTix
                 g_Isinitialization = rootNode != null;
                 if (!g_Isinitialization)
                 {
+                    LoadDoc.RemoveAll();
                     rootNode = LoadDoc.CreateElement("BRIVERIA_ROG_GAMING_CENTER");
                     LoadDoc.AppendChild(rootNode);
                 }
@@ -119,8 +120,12 @@ namespace TorvoTix
             }
             finally
             {
+                g_Isinitialization = rootNode != null;
                 if (rootNode == null)
                 {
+                    if (LoadDoc == null)
+                        LoadDoc = new XmlDocument();
+                    LoadDoc.RemoveAll();
                     rootNode = LoadDoc.CreateElement("BRIVERIA_ROG_GAMING_CENTER");
                     LoadDoc.AppendChild(rootNode);
                 }
