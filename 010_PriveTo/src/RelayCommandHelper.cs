@@ -764,7 +764,7 @@ namespace PriveTo
                         RegistryKey RegKey = localMachineReg.CreateSubKey(DEFAULT_NOTIFY_REGISTRY_INFORMATION, true);
                         if (null != RegKey)
                         {
-                            RegKey.SetValue("RealTurboGearMode", (int)value, RegistryValueKind.DWord);
+                            RegKey.SetValue("RealTurboGearMode", value, RegistryValueKind.DWord);
                             RegKey.Close();
                         }
                         localMachineReg.Close();

@@ -167,7 +167,7 @@ namespace DorraBex
 
             BehaviorStatusTimer = new System.Timers.Timer();
             BehaviorStatusTimer.AutoReset = false;
-            BehaviorStatusTimer.Interval = (double)1000;
+            BehaviorStatusTimer.Interval = 1000;
             BehaviorStatusTimer.Elapsed += BehaviorStatusTimer_Elapsed;
             Logger.log_info("HasBeenUsed : " + ROGRegSetting.HasBeenUsed.ToString(), this.GetType().Name, MethodBase.GetCurrentMethod().Name);
             // On first use the 1-second behavior timer creates the pipe helper. Returning users
@@ -263,7 +263,7 @@ namespace DorraBex
                 BehaviorStatusTimer.Stop();
                 // Docking uses a 2-second wait instead of 1 second, so the following
                 // PowerBroadcastFinished command can cancel the timer and apply the mode at once.
-                BehaviorStatusTimer.Interval = (double)2000;// Wait 2 seconds to detect whether it will lock or unlock the mode
+                BehaviorStatusTimer.Interval = 2000;// Wait 2 seconds to detect whether it will lock or unlock the mode
                 BehaviorStatusTimer.Start();
                 Logger.log_info("BehaviorStatusTimer ", this.GetType().Name, MethodBase.GetCurrentMethod().Name);// Logger
                 Logger.log_info("Docking Event From Window Message", this.GetType().Name, MethodBase.GetCurrentMethod().Name);
@@ -376,7 +376,7 @@ namespace DorraBex
                     if (g_OverclockClass.IsInitialization)
                     {
                         BehaviorStatusTimer.Stop();
-                        BehaviorStatusTimer.Interval = (double)1000;
+                        BehaviorStatusTimer.Interval = 1000;
                         BehaviorStatusTimer.Start();
                     }
                 }
@@ -1131,7 +1131,7 @@ namespace DorraBex
             // the user's session rather than the service's hidden desktop.
             start_info.lpDesktop = "WinSta0\\Default";
             start_info.dwFlags = 0x41u; // STARTF_USESHOWWINDOW | STARTF_FORCEONFEEDBACK
-            start_info.wShowWindow = (Int16)User32.SW_HIDE;
+            start_info.wShowWindow = User32.SW_HIDE;
             start_info.cb = Marshal.SizeOf(start_info);
             if (bRetval)
             {

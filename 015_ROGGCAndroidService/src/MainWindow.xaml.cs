@@ -732,7 +732,7 @@ namespace ROGGCAndroidService
         {
             try
             {
-                if (msg == (Int64)TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK)
+                if (msg == TOUCHPAD_STATUS_REPORTED_FROM_ATKHOTKEY_ASUS_ATK)
                 {
                     //ATK Must not to dispatch to click event to ASC
                     if (wParam == new IntPtr((Int32)ATKHotkeyAPI.ATK_ControlMethodWarrantyReminder.BEFORE_W))
@@ -897,8 +897,8 @@ namespace ROGGCAndroidService
                             Int32[] _manualpair = new Int32[2];
                             ROGTurboGearManualConfiguration _manualconfig = new ROGTurboGearManualConfiguration();
 
-                            Int32.TryParse(((ROGTurboGearConfiguration)_manualconfig).GPUProcessorClockOffset, out _manualpair[0]);
-                            Int32.TryParse(((ROGTurboGearConfiguration)_manualconfig).GPUMemoryClockOffset, out _manualpair[1]);
+                            Int32.TryParse(_manualconfig.GPUProcessorClockOffset, out _manualpair[0]);
+                            Int32.TryParse(_manualconfig.GPUMemoryClockOffset, out _manualpair[1]);
                             _manualconfig = null;
 
                             // The stored clock offsets are divided by 1000 before sending. For
@@ -939,7 +939,7 @@ namespace ROGGCAndroidService
                             g_ROGSocketHelper = new ROGSocketHelper();
 
                             g_ROGSocketHelper.Start(UseNetworkType, DispatcherDelegate);
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, (Int32)2);
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 2);
                         }
                     }
                     else
@@ -1042,7 +1042,7 @@ namespace ROGGCAndroidService
                 // Initialization failure reports status 1 and closes the service.
                 case ConnectStatus._UNABLEINITIALIZATION:
                     ROGRegSetting.ConnectStatus = 1;
-                    InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
+                    InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 1);
                     Close();
                     break;
 
@@ -1088,7 +1088,7 @@ namespace ROGGCAndroidService
                         if (g_ROGSocketHelper.IsTrustDevice)
                         {
                             ROGRegSetting.ConnectStatus = 4;
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, (Int32)4);
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 4);
 
                             if (!g_ROGSocketHelper.IsExistDevice)
                                 g_ROGSocketHelper.SaveTheDeviceAsTrustDevice();
@@ -1096,7 +1096,7 @@ namespace ROGGCAndroidService
                         else
                         {
                             ROGRegSetting.ConnectStatus = 3;
-                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)3));
+                            InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 3);
                         }
                         ReportString += "Initialization ValraRenNeworkHelper is successful.";
                         ReportString += " - Is TrustDeivce : " + g_ROGSocketHelper.IsTrustDevice.ToString();
@@ -1106,7 +1106,7 @@ namespace ROGGCAndroidService
                         // No StreamSocket was provided, so status 1 is reported and the service
                         // closes.
                         ROGRegSetting.ConnectStatus = 1;
-                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
+                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 1);
                         Close();
                         ReportString += "Initialization ValraRenNeworkHelper is fail.";
                     }
@@ -1118,7 +1118,7 @@ namespace ROGGCAndroidService
                     // it.
                     ROGRegSetting.ConnectStatus = 1;
                     if (!IsCloseByDesktopUI)
-                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, ((Int32)1));
+                        InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.CONNECTINGSTATUS, 1);
                     Close();
                     Logger.log_info(ReportString + " Close Andriod Service ", this.GetType().Name, MethodBase.GetCurrentMethod().Name);
                     break;

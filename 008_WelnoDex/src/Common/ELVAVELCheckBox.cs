@@ -62,7 +62,7 @@ namespace WelnoDex.Common
         /// Defaults to false. The change callback passes values set through SetValue, styles or
         /// bindings to the CLR setter, so the image follows them too.
         /// </summary>
-        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELCheckBox), new PropertyMetadata((object)false,
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELCheckBox), new PropertyMetadata(false,
           IsCheckedChangedEvent));
 
         /// <summary>
@@ -173,11 +173,11 @@ namespace WelnoDex.Common
         {
             if (IsChecked)
             {
-                this.DisplayImage.Source = (ImageSource)this.ONImage[0];
+                this.DisplayImage.Source = this.ONImage[0];
             }
             else
             {
-                this.DisplayImage.Source = (ImageSource)this.OFFImage[0];
+                this.DisplayImage.Source = this.OFFImage[0];
             }
         }
 
@@ -185,11 +185,11 @@ namespace WelnoDex.Common
         {
             if (IsChecked)
             {
-                this.DisplayImage.Source = (ImageSource)this.ONImage[2];
+                this.DisplayImage.Source = this.ONImage[2];
             }
             else
             {
-                this.DisplayImage.Source = (ImageSource)this.OFFImage[2];
+                this.DisplayImage.Source = this.OFFImage[2];
             }
         }
 
@@ -197,11 +197,11 @@ namespace WelnoDex.Common
         {
             if (IsChecked)
             {
-                this.DisplayImage.Source = (ImageSource)this.ONImage[1];
+                this.DisplayImage.Source = this.ONImage[1];
             }
             else
             {
-                this.DisplayImage.Source = (ImageSource)this.OFFImage[1];
+                this.DisplayImage.Source = this.OFFImage[1];
             }
         }
 
@@ -209,11 +209,11 @@ namespace WelnoDex.Common
         {
             if (IsChecked)
             {
-                this.DisplayImage.Source = (ImageSource)this.ONImage[0];
+                this.DisplayImage.Source = this.ONImage[0];
             }
             else
             {
-                this.DisplayImage.Source = (ImageSource)this.OFFImage[0];
+                this.DisplayImage.Source = this.OFFImage[0];
             }
 
             //Callback

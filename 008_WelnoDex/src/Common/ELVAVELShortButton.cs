@@ -137,16 +137,16 @@ namespace WelnoDex.Common
         {
             if (this.IsEnabled)
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[0];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[0];
             }
             else
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[3];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[3];
             }
         }
         private void ELVAVELComponent_MouseEnter(object sender, MouseEventArgs e)
         {
-            this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[1];
+            this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[1];
         }
         /// <summary>
         /// Press shows slot 2 and release returns to slot 0 even while the pointer is still over
@@ -156,11 +156,11 @@ namespace WelnoDex.Common
         {
             if (e.ButtonState == MouseButtonState.Released)
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[0];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[0];
             }
             else
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[2];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[2];
             }
         }
 
@@ -185,12 +185,12 @@ namespace WelnoDex.Common
         {
             if (Status)
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[0];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[0];
                 this.Message.Opacity = 1;
             }
             else
             {
-                this.BackgroundImage.Source = (ImageSource)ELVAVELShortButtonImage.BackgroundImage[3];
+                this.BackgroundImage.Source = ELVAVELShortButtonImage.BackgroundImage[3];
                 this.Message.Opacity = 0.5;
             }
         }

@@ -41,7 +41,7 @@ namespace WelnoDex.Module
         {
             get
             {
-                return (IEnumerable)g_ItemsList;
+                return g_ItemsList;
             }
             set
             {
@@ -78,7 +78,7 @@ namespace WelnoDex.Module
         {
             get
             {
-                return (Object)this.GetValue(SelectValueProperty);
+                return this.GetValue(SelectValueProperty);
             }
             set
             {

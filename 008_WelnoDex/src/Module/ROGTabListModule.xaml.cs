@@ -130,7 +130,7 @@ namespace WelnoDex.Module
         {
             get
             {
-                return (IEnumerable)this.TabItems;
+                return this.TabItems;
             }
             set
             {

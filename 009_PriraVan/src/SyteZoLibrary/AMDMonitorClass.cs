@@ -150,7 +150,7 @@ namespace PriraVan.SyteZoLibrary
                 else
                 {
                     // Logical processors per package, e.g. 16 logical / 1 physical = 16.
-                    g_LogicalCountOnPhysical = (uint)(g_LogicalCount / g_PhysicalCount);
+                    g_LogicalCountOnPhysical = g_LogicalCount / g_PhysicalCount;
                 }
 
                 cpuInformation = new MonitorCoreInformation(g_PhysicalCount);
@@ -274,7 +274,7 @@ namespace PriraVan.SyteZoLibrary
 
             if (IsFullInformation)
             {
-                CPUFanSpeed = (UInt32)CPUFanSpeedFromATK;
+                CPUFanSpeed = CPUFanSpeedFromATK;
             }
 
             for (int index = 0; index < cpuInformation.MointorCoreCount; index++)

@@ -139,7 +139,7 @@ namespace PriraVan.SyteZoLibrary
                     // Selects which GPU the helper properties below refer to; the order of the
                     // reads after it depends on this.
                     g_SELVIROHelper.CurrentGPUIndex = i;
-                    gpuInformation.MemoryFrequency[i].Current = (int)System.Convert.ToInt32(g_SELVIROHelper.CurrentMemoryrequency);
+                    gpuInformation.MemoryFrequency[i].Current = System.Convert.ToInt32(g_SELVIROHelper.CurrentMemoryrequency);
                     BriveriaWin32API.Logger.log_info("GPUMemoryFrequency - " + gpuInformation.MemoryFrequency[i].Current, this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
                     gpuInformation.MemoryFrequency[i].Maximum = g_SELVIROHelper.MaximumMemoryFrequency;
                     // Abs guards against a negative frequency value reaching the display.
@@ -218,7 +218,7 @@ namespace PriraVan.SyteZoLibrary
                         // e.g. with N=2 core 1 sums counters 2 and 3.
                         for (uint search_thread = 0; search_thread < g_LogicalCountOnPhysical; search_thread++)
                         {
-                            cpu_index = (uint)((uint)i * g_LogicalCountOnPhysical + search_thread);
+                            cpu_index = (uint)i * g_LogicalCountOnPhysical + search_thread;
                             // Skips indexes beyond the counter array when logical count is not an
                             // exact multiple of physical count.
                             if (cpu_index < g_LogicalCount)

@@ -275,7 +275,7 @@ namespace TelvoTro.ELVAVELSystemInformation
                 // Used is total minus available, with both already rounded to tenths. Available
                 // for display is then total minus used, so it equals the rounded available value
                 // up to floating-point error.
-                size.mem_usedMemoryGB = (double)size.mem_totalMemoryGB - memAvailableSize;
+                size.mem_usedMemoryGB = size.mem_totalMemoryGB - memAvailableSize;
             }
         }
     }
