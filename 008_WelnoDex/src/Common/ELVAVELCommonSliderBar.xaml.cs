@@ -118,7 +118,6 @@ namespace WelnoDex.Common
             if (this.g_MinimumValue != this.g_MaximumValue)
             {
                 var clickPoint = e.GetPosition(this);
-                clickPoint.X = clickPoint.X;
                 // The remembered position is synced to the dot before the click is converted. This
                 // lets the at-maximum check compare against the dot's real place.
                 this.g_CurrentPosition = this.g_DotImageMargin.Left;
@@ -160,8 +159,6 @@ namespace WelnoDex.Common
             if (this.IsScroll && this.g_MinimumValue != this.g_MaximumValue)
             {
                 var clickPoint = e.GetPosition(this);
-                var x        = clickPoint.X;
-                clickPoint.X = x;
                 this.ComputerNewValue(clickPoint);
             }
         }

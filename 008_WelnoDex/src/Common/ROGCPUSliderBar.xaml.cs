@@ -183,7 +183,6 @@ namespace WelnoDex.Common
             if (g_MinimumValue != g_AvailableValue)
             {
                 Point newPoint = e.GetPosition(this);
-                newPoint.X = newPoint.X;
                 // Starting from the thumb's own left edge lets CanMoveDot judge direction against
                 // where the thumb is.
                 g_CurrentPosition = g_DotImageMargin.Left;

@@ -253,7 +253,6 @@ namespace WelnoDex.Common
             if (g_MinimumValue != g_MaximumValue)
             {
                 Point pt = e.GetPosition(this);
-                pt.X = pt.X;
                 // Starting from the thumb's current left offset lets ComputerNewValue tell whether
                 // the click point differs from it.
                 g_CurrentPosition = g_DotImageMargin.Left;
@@ -266,7 +265,6 @@ namespace WelnoDex.Common
             if (IsScroll && g_MinimumValue != g_MaximumValue)
             {
                 Point currentPoint = e.GetPosition(this);
-                currentPoint.X = currentPoint.X;
                 ComputerNewValue(currentPoint);
             }
         }
