@@ -55,13 +55,21 @@ namespace WelnoDex.Common
 
 		public ELVAVELSwitch()
 		{
+			AttachHandlers();
+			base.Loaded += ELVAVELSwitch_Loaded;
+		}
+
+		/// <summary>
+		/// The handlers that Unloaded removes.
+		/// </summary>
+		private void AttachHandlers()
+		{
 			base.Loaded += ELVAVELComponent_Loaded;
 			MouseLeftButtonDown += ELVAVELComponent_MouseLeftButtonStatus;
 			MouseLeftButtonUp += ELVAVELComponent_MouseLeftButtonStatus;
 			MouseEnter += ELVAVELComponent_MouseEnter;
 			MouseLeave += ELVAVELComponent_MouseLeave;
 			base.Unloaded += ELVAVELSwitch_Unloaded;
-			base.Loaded += ELVAVELSwitch_Loaded;
 		}
 
 		private void ELVAVELSwitch_Loaded(object sender, RoutedEventArgs e)
@@ -70,12 +78,7 @@ namespace WelnoDex.Common
 			if (handlersDetached)
 			{
 				handlersDetached = false;
-				base.Loaded += ELVAVELComponent_Loaded;
-				MouseLeftButtonDown += ELVAVELComponent_MouseLeftButtonStatus;
-				MouseLeftButtonUp += ELVAVELComponent_MouseLeftButtonStatus;
-				MouseEnter += ELVAVELComponent_MouseEnter;
-				MouseLeave += ELVAVELComponent_MouseLeave;
-				base.Unloaded += ELVAVELSwitch_Unloaded;
+				AttachHandlers();
 				ELVAVELComponent_Loaded(sender, e);
 			}
 		}
