@@ -266,18 +266,7 @@ namespace WelnoDex.Common
             lastPoint.X                      = 0;
             lastPoint.Y                      = 0;
 
-            if (this.g_CurrentValue == 0)
-            {
-                this.DisplayValue.Content = "Auto";
-            }
-            else if (this.g_CurrentValue >= 100)
-            {
-                this.DisplayValue.Content = "Max";
-            }
-            else
-            {
-                this.DisplayValue.Content = this.g_CurrentValue + this.DisplayUnit;
-            }
+            this.ShowCurrentValue();
 
             ModifyScrollRang();
         }
@@ -358,6 +347,27 @@ namespace WelnoDex.Common
                 }
                 this.ELVAVELSliderBarDot.Margin = this.g_DotImageMargin;
                 this.AdjustBarMaskRang(this.g_CurrentValue);
+            }
+        }
+
+        /// <summary>
+        /// The zero check comes first, so a value of 0 always shows "Auto". Any value of 100 or
+        /// more shows "Max", whatever unit or maximum is set. All other values show the number
+        /// followed by DisplayUnit.
+        /// </summary>
+        private void ShowCurrentValue()
+        {
+            if (this.g_CurrentValue == 0)
+            {
+                this.DisplayValue.Content = "Auto";
+            }
+            else if(this.g_CurrentValue >= 100)
+            {
+                this.DisplayValue.Content = "Max";
+            }
+            else
+            {
+                this.DisplayValue.Content = this.g_CurrentValue + this.DisplayUnit;
             }
         }
 
@@ -537,21 +547,7 @@ namespace WelnoDex.Common
                     // during Loaded, lays out the dot from the cached values.
                     if (this.IsLoaded)
                     {
-                        // The zero check comes first, so a value of 0 always shows "Auto". Any
-                        // value of 100 or more shows "Max", whatever unit or maximum is set. All
-                        // other values show the number followed by DisplayUnit.
-                        if (this.g_CurrentValue == 0)
-                        {
-                            this.DisplayValue.Content = "Auto";
-                        }
-                        else if(this.g_CurrentValue >= 100)
-                        {
-                            this.DisplayValue.Content = "Max";
-                        }
-                        else
-                        {
-                            this.DisplayValue.Content = this.g_CurrentValue + this.DisplayUnit;
-                        }
+                        this.ShowCurrentValue();
 
                         this.ModifyScrollRang();
                     }
