@@ -11,13 +11,11 @@ namespace TelvoTro
         private static bool bUpdate = true;
         private FileSystemWatcher watcher;
         private string appDataPath;
-        private string spDataFilePath;
         private bool g_IsChangeModify;
 
         public MointorManualMode(string rogGCPath)
         {
             appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BRIVERIA\ValraRen\Data";
-            spDataFilePath = appDataPath + @"\ROGTurboGearManual.xml";
 
             RegisterFileSystemWatcher();
         }
