@@ -891,7 +891,7 @@ namespace AldeDex
                 }
 
                 // The file is written only for a Success status; with any other status the local
-                // file is left untouched.
+                // file is left untouched and the download is reported as failed.
                 if (webAPIResult.Status == WebAPIResultStatus.Success)
                 {
                     try
@@ -912,6 +912,11 @@ namespace AldeDex
                         Logger.log_error(e.Message, 0, e.Source, "ImplementDownloadAsync()");
                         return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
                     }
+                }
+                else
+                {
+                    Logger.log_error("Fail QueryDownload", 0, "AldeDex", "ImplementDownloadAsync()");
+                    return (uint)QueryConfigReturnType.CLOUD_CONFIG_DATA_FAIL;
                 }
 
                 Logger.log_trace("Finish QueryDownload", "AldeDex", "ImplementDownloadAsync()");
