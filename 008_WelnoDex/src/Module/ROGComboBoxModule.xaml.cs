@@ -54,9 +54,9 @@ namespace WelnoDex.Module
             }
         }
 
-        public static readonly DependencyProperty ROGComboBoxModuleProperty =
+        public static readonly DependencyProperty ROGComboBoxModuleItemsSourceProperty =
             DependencyProperty.Register(
-            " ROGComboBoxModuleItemsSource",
+            "ROGComboBoxModuleItemsSource",
             typeof(IEnumerable),
             typeof(ROGComboBoxModule),
             new PropertyMetadata(default(IEnumerable), new PropertyChangedCallback(ItemsSourceChangedEvent))
@@ -106,7 +106,8 @@ namespace WelnoDex.Module
 
         /// <summary>
         /// Before Loaded, handlers are only collected. Loaded attaches the collected delegate to
-        /// the inner box and Unloaded detaches it.
+        /// the inner box and Unloaded detaches it; after Loaded, each handler is attached or
+        /// detached on its own.
         /// </summary>
         public event ELVAVELControlEventHandler ROGControlNotifyEvent
         {
@@ -115,7 +116,7 @@ namespace WelnoDex.Module
                 this.ROGControlNotifyCallback += value;
                 if (this.IsLoaded == true)
                 {
-                    this.ComboxBoxList.ELVAVELControlNotifyEvent += this.ROGControlNotifyCallback;
+                    this.ComboxBoxList.ELVAVELControlNotifyEvent += value;
                 }
             }
             remove
@@ -123,7 +124,7 @@ namespace WelnoDex.Module
                 this.ROGControlNotifyCallback -= value;
                 if (this.IsLoaded == true)
                 {
-                    this.ComboxBoxList.ELVAVELControlNotifyEvent -= this.ROGControlNotifyCallback;
+                    this.ComboxBoxList.ELVAVELControlNotifyEvent -= value;
                 }
             }
         }
