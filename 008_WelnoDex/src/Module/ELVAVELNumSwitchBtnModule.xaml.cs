@@ -182,8 +182,8 @@ namespace WelnoDex.Module
         /// </summary>
         public event Common.ELVAVELControlEventHandler ELVAVELControlEvent
         {
-            // Once loaded, each subscriber adds the shared button handler to every button again,
-            // so one click calls it once more per extra subscriber.
+            // Once loaded, the shared button handler is put on every button at most once, and it
+            // is taken off only when the last subscriber leaves.
             add {
                 ELVAVELControlNotifyCallback += value;
                 if (this.IsLoaded)
@@ -194,7 +194,7 @@ namespace WelnoDex.Module
             remove
             {
                 ELVAVELControlNotifyCallback -= value;
-                if (this.IsLoaded)
+                if (this.IsLoaded && ELVAVELControlNotifyCallback == null)
                 {
                     RemoveEventToSwitch();
                 }
@@ -220,6 +220,7 @@ namespace WelnoDex.Module
         {
             foreach (Common.ROGNumberSwitchButton tItem in ContentPanel.Children)
             {
+                tItem.ROGControlNotifyEvent -= ELVAVELControlNotifyCallbackFormSwitchButton;
                 tItem.ROGControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
             }
         }
@@ -287,9 +288,8 @@ namespace WelnoDex.Module
                 tELVAVELNumberSwitchButton.ROGControlNotifyEvent += ELVAVELControlNotifyCallbackFormSwitchButton;
                 tELVAVELNumberSwitchButton.GroupName = this.GroupName;
                 tELVAVELNumberSwitchButton.IsChecked = (i == SelectedIndex);
-                // Here the locked number disables its own button, while LockStatus leaves only
-                // that button enabled, so the two paths give opposite results.
-                tELVAVELNumberSwitchButton.IsEnabled = (i != g_LockedNumber);
+                // As in LockStatus, a locked number leaves only its own button enabled.
+                tELVAVELNumberSwitchButton.IsEnabled = (g_LockedNumber == -1 || i == g_LockedNumber);
                 ContentPanel.Children.Add(tELVAVELNumberSwitchButton);
             }
             // Zero means one row holding every button; the value written back then stays fixed for
