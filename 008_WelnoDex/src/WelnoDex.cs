@@ -503,11 +503,14 @@ namespace WelnoDex
                 double total_width = (this.Width * Percentage);
                 WhiteRect.Width = DEFAULT_WHITE_RECTANGLE_WIDTH * ROGBase.WidthScale;
                 ColorRect.Height = DEFAULT_RECTANGLE_HEIGHT * ROGBase.HeightScale;
-                // When the total is not wider than the white tip, ColorRect.Width keeps its
-                // previous value. Starting from zero, it stays 0 from the XAML.
+                // When the total is not wider than the white tip, ColorRect is emptied.
                 if (total_width > WhiteRect.Width)
                 {
                     ColorRect.Width = total_width - WhiteRect.Width;
+                }
+                else
+                {
+                    ColorRect.Width = 0;
                 }
                 AdjustProgressColor();
             }
@@ -655,8 +658,7 @@ namespace WelnoDex
 
             /// <summary>
             /// At scale 1 the control is 300 wide, so 0.25 gives 75: the white tip is 2 and
-            /// ColorRect is 73. When the total is not wider than the tip, ColorRect keeps its
-            /// previous width.
+            /// ColorRect is 73. When the total is not wider than the tip, ColorRect is emptied.
             /// </summary>
             public void ChangeDisplayValue()
             {
@@ -666,6 +668,10 @@ namespace WelnoDex
                 if (total_width > WhiteRect.Width)
                 {
                     ColorRect.Width = total_width - WhiteRect.Width;
+                }
+                else
+                {
+                    ColorRect.Width = 0;
                 }
                 AdjustProgressColor();
             }

@@ -194,10 +194,11 @@ namespace WelnoDex.Module
             WhiteRect.Width = ROGRectangleProgressBarModule.DEFAULT_WHITE_RECTANGLE_WIDTH * ROGBase.WidthScale;
             ColorRect.Height = ROGRectangleProgressBarModule.DEFAULT_RECTANGLE_HEIGHT * ROGBase.HeightScale;
 
-            // ColorRect.Width is left unchanged when the fill is narrower than the tip, so it
-            // keeps its previous width.
+            // ColorRect is emptied when the fill is not wider than the tip.
             if (colorRectWidth > WhiteRect.Width)
                 ColorRect.Width = colorRectWidth - WhiteRect.Width;
+            else
+                ColorRect.Width = 0;
 
             if (ProgressBarType == 0)
             {
