@@ -119,6 +119,12 @@ public class PriraVanTests : IDisposable
         // Restore (5) sends the Standard CPU values and zero GPU offsets.
         oc.TuningMode(5, false);
         AssertMode(1, 0);
+        // Fan full speed is set through the CPU fan command, the one IsTurnOnFullSpeed reads.
+        bool fullSpeed = true;
+        Assert.True(oc.SetTurnOnFullSpeed(ref fullSpeed));
+        uint cpuFan = 0;
+        Assert.True(atk.One_WMIMethod_INT(BriveriaWin32API.ATKLib.STSD, 0x00110013, ref cpuFan));
+        Assert.Equal(1u, cpuFan);
     }
 
     [Fact]

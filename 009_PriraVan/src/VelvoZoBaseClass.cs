@@ -315,7 +315,7 @@ namespace PriraVan
                 }
             }
             /// <summary>
-            /// Sends the request through the GPU fan command after a successful CPU status read.
+            /// Sends the request through the CPU fan command, whose status IsTurnOnFullSpeed reads.
             /// The result is true only when the firmware returns a non-zero value, and the ref
             /// argument is never written back.
             /// </summary>
@@ -326,7 +326,7 @@ namespace PriraVan
 
                 if (atkLib.One_WMIMethod_INT(ATKLib.STSD, ATK_CPU_FAN_CONTROL_COMMAND, ref dwRetVal))
                 {
-                    if (atkLib.Two_WMIMethod_INT(ATKLib.SVED, ATK_GPU_FAN_CONTROL_COMMAND, Convert.ToInt32(IsTurnOnFullSpeed), ref dwRetVal))
+                    if (atkLib.Two_WMIMethod_INT(ATKLib.SVED, ATK_CPU_FAN_CONTROL_COMMAND, Convert.ToInt32(IsTurnOnFullSpeed), ref dwRetVal))
                     {
                         bRetVal = dwRetVal != 0;
                     }
