@@ -137,6 +137,12 @@ public class TorvoTixTests : IDisposable
         Assert.True(back.IsDisableWinKey);
         back.SelectProfileIndex = 1;
         Assert.Equal(2, back.TurboGearMode);
+
+        // Saving over the file works, and a save that can't be written is reported.
+        string path = Path.Combine(dir, "GamingProfile.xml");
+        Assert.True(back.SaveToFile(path));
+        Assert.False(back.SaveToFile(Path.Combine(dir, "missing", "GamingProfile.xml")));
+        Assert.Equal(3, new ROGGamingProfile("GamingProfile.xml") { SelectProfileIndex = 2 }.TurboGearMode);
     }
 
     [Fact]

@@ -424,20 +424,26 @@ namespace TorvoTix
         }
 
         /// <summary>
-        /// 將文件儲存於指定的位置。
+        /// 將文件儲存於指定的位置。 The document is written beside the old file first, so a
+        /// failed write keeps the old file and returns false.
         /// </summary>
         /// <param name="path"></param>
-        public void SaveToFile(string path)
+        public bool SaveToFile(string path)
         {
             try
             {
+                if (LoadDoc != null)
+                    LoadDoc.Save(path + ".new");
+
                 if (File.Exists(path))
                     File.Delete(path);
 
                 if (LoadDoc != null)
-                    LoadDoc.Save(path);
+                    File.Move(path + ".new", path);
+                return true;
             }
             catch (Exception) { }
+            return false;
         }
     }
 }
