@@ -530,12 +530,13 @@ namespace PriveTo.MonitorInformation
         }
 
         /// <summary>
-        /// Stops future ticks only. A cycle that is already running still completes, and its
-        /// completion handler starts the timer again.
+        /// Stops future ticks. A cycle that is already running still completes, but as cancelled,
+        /// so its completion handler does not start the timer again.
         /// </summary>
         public void StopMoinitor()
         {
             g_DispatcherTimer.Stop();
+            g_background.CancelAsync();
         }
 
         /// <summary>
@@ -574,6 +575,7 @@ namespace PriveTo.MonitorInformation
 
             // result[0] is the CPU outcome and result[1] the GPU outcome.
             e.Result = result;
+            e.Cancel = g_background.CancellationPending;
         }
 
         private void background_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
