@@ -112,6 +112,10 @@ public class SelriNiaTests
             client.StartConnect(listener.address, listener.port.ToString());
             var socket = (StreamSocket)Next(clientEvents, ConnectStatus.ConnectedClient);
             Assert.Equal(listener.port.ToString(), socket.Information.RemotePort);
+
+            // Stopping the host closes its listeners, so the port takes no more connections.
+            server.Stop();
+            Assert.Throws<System.Net.Sockets.SocketException>(() => new System.Net.Sockets.TcpClient().Connect(listener.address, listener.port));
         }
         finally
         {

@@ -591,6 +591,7 @@ namespace SelriNia
 
         /// <summary>
         /// The flag is cleared first so timer ticks stop sending before the writer is disposed.
+        /// The host's listeners are stopped too, so their ports take no more connections.
         /// </summary>
         private void UninitialMulticastSocket()
         {
@@ -600,6 +601,11 @@ namespace SelriNia
                 this.MulitcastMessageTimer.Change(0, 0);
             }
             this.MulitcastMessageTimer = null;
+            if (socketlistenerList != null)
+            {
+                socketlistenerList.ForEach(StopListener);
+            }
+            socketlistenerList = null;
             if (this.MulticastSocket != null)
             {
                 this.MulticastSocket.Dispose();
